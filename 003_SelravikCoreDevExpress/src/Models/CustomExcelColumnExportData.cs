@@ -1,0 +1,5 @@
+namespace Selravik.Core.DevExpress.Models;
+/// <summary>
+/// Per-column data for a customized Excel export.
+/// </summary>
+public record CustomExcelColumnExportData(ExcelColumnExportEntry[] Entries);

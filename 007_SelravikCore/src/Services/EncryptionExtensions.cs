@@ -1,0 +1,5 @@
+namespace Selravik.Core.Services;
+public static class EncryptionExtensions
+{
+    public static bool ValueHasChanged(this IEncryptionService encryptionService, string newDecryptedValue, string oldEncryptedValue) => encryptionService.DecryptToString(oldEncryptedValue) != newDecryptedValue;
+}

@@ -1,0 +1,29 @@
+using System;
+using System.Threading.Tasks;
+
+namespace Selravik.Core.Services;
+
+/// <summary>
+/// Twelve-service form: every call creates a single new scope, and all twelve services are resolved
+/// from it, sharing scoped instances for that call only.
+/// </summary>
+public interface IScoped<out TService1, out TService2, out TService3, out TService4, out TService5, out TService6, out TService7,
+    out TService8, out TService9, out TService10, out TService11, out TService12>
+{
+    void InvokeInNewScope(
+        Action<TService1, TService2, TService3, TService4, TService5, TService6, TService7, TService8, TService9, TService10,
+            TService11, TService12> action);
+
+    T InvokeInNewScope<T>(
+        Func<TService1, TService2, TService3, TService4, TService5, TService6, TService7, TService8, TService9, TService10,
+            TService11, TService12, T> func);
+
+    Task InvokeInNewScopeAsync(
+        Func<TService1, TService2, TService3, TService4, TService5, TService6, TService7, TService8, TService9, TService10,
+            TService11, TService12, Task> func);
+
+    Task<T> InvokeInNewScopeAsync<T>(
+        Func<TService1, TService2, TService3, TService4, TService5, TService6, TService7, TService8, TService9, TService10,
+            TService11, TService12, Task<T>> func);
+        
+}

@@ -1,0 +1,20 @@
+using System;
+using System.Threading.Tasks;
+
+namespace Selravik.Core.Services;
+
+/// <summary>
+/// Five-service form: each call gets one new scope, and all five services are resolved from it
+/// together.
+/// </summary>
+public interface IScoped<out TService1, out TService2, out TService3, out TService4, out TService5>
+{
+    void InvokeInNewScope(Action<TService1, TService2, TService3, TService4, TService5> action);
+
+    T InvokeInNewScope<T>(Func<TService1, TService2, TService3, TService4, TService5, T> func);
+
+    Task InvokeInNewScopeAsync(Func<TService1, TService2, TService3, TService4, TService5, Task> func);
+
+    Task<T> InvokeInNewScopeAsync<T>(Func<TService1, TService2, TService3, TService4, TService5, Task<T>> func);
+
+}

@@ -1,0 +1,60 @@
+using System;
+using System.Threading.Tasks;
+using GalaSoft.MvvmLight;
+using GalaSoft.MvvmLight.Messaging;
+using Selravik.Neon.Client.Core.Logger;
+using Selravik.Neon.Client.Core.Messaging.Model;
+
+namespace Selravik.Neon.Client.ViewModel
+{
+    /// <summary>
+    /// Base for views that take a typed parameter when navigated to.
+    /// </summary>
+    public abstract class UserControlViewModelBase<TParameter> : ViewModelBase, INavigator<TParameter>
+    {
+        private bool _isNavigated;
+
+        protected UserControlViewModelBase(IMessenger messenger) : base(messenger)
+        {
+        }
+
+        protected TParameter Parameter { get; private set; }
+
+        public bool IsNavigated
+        {
+            get => _isNavigated;
+            set => Set(ref _isNavigated, value);
+        }
+
+        public virtual Task NavigateToAsync(TParameter parameter)
+        {
+            Parameter = parameter;
+            return Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// Untyped entry point: casts the parameter and reports any failure in a message box
+        /// instead of letting it escape.
+        /// </summary>
+        async Task INavigator.NavigateToAsync(ViewParameterBase parameter, ILogger logger)
+        {
+            try
+            {
+                // Convert.ChangeType throws unless the parameter already is TParameter or
+                // implements IConvertible, so a wrong type lands in the catch.
+                var t = (TParameter)Convert.ChangeType(parameter, typeof(TParameter));
+                await NavigateToAsync(t);
+            }
+            catch (Exception e)
+            {
+                logger.Error(e, "Unexpected fatal error");
+                System.Windows.MessageBox.Show("Unexpected fatal error: " + e.Message);
+
+                if (System.Diagnostics.Debugger.IsAttached)
+                {
+                    System.Diagnostics.Debugger.Break();
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,29 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using Selravik.Neon.Client.Configuration.Models;
+
+namespace Selravik.Neon.Client.Configuration.Services;
+
+public interface IConfigurationFormView
+{
+    event EventHandler OnSave;
+    event EventHandler OnClose;
+    event EventHandler OnCheckConnection;
+    /// <summary>
+    /// Write-only; callers set it to mark a running operation and cannot read it back.
+    /// </summary>
+    bool IsBusy { set; }
+    bool StartArgonDevice { get; }
+
+    /// <summary>
+    /// The flag controls whether the StartArgonDevice choice is left out when showing the
+    /// configuration.
+    /// </summary>
+    void UpdateView(Models.Configuration configuration, bool skipStartArgonDevice);
+    Models.Configuration GetModel();
+    void Close();
+    DialogResult ShowConfirmDialog(string text);
+    void ShowMessageBox(string text, bool isWarning);
+    void SetBounds(Rectangle windowBounds);
+}

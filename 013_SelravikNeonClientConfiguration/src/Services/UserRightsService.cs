@@ -1,0 +1,17 @@
+using System.Security.Principal;
+
+namespace Selravik.Neon.Client.Configuration.Services
+{
+    public class UserRightsService : IUserRightsService
+    {
+        /// <summary>
+        /// True when the current Windows identity is in the built-in Administrators role.
+        /// </summary>
+        public bool IsUserAdministrator()
+        {
+            var identity = WindowsIdentity.GetCurrent();
+            var principal = new WindowsPrincipal(identity);
+            return principal.IsInRole(WindowsBuiltInRole.Administrator);
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Selravik.Neon.DeviceConfiguration.Shared.Configurations.Philips.Dpm.Sections {
+  /// <summary>
+  /// Keeps every inherited keyword setting unchanged for this model.
+  /// </summary>
+  public class Dpm8200KeywordsConfigurationSection : DpmKeywordsConfigurationSection {
+  }
+}

@@ -1,0 +1,7 @@
+namespace Selravik.Neon.DeviceConfiguration.Shared.Configurations.Philips.Dpm.Sections {
+  /// <summary>
+  /// Keeps every inherited security setting unchanged for this model.
+  /// </summary>
+  public class Dpm8500SecurityConfigurationSection : DpmSecurityConfigurationSection {
+  }
+}

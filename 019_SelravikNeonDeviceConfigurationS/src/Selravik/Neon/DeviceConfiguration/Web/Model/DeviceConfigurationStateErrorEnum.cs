@@ -1,0 +1,10 @@
+namespace Selravik.Neon.DeviceConfiguration.Web.Model
+{
+    /// <summary>
+    /// UnexpectedError is the only member, so it is also the default value of this enum.
+    /// </summary>
+    public enum DeviceConfigurationStateErrorEnum
+    {
+        UnexpectedError
+    }
+}
