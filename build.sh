@@ -12,6 +12,8 @@ done
 client=tests/Selravik.Neon.Client.Tests/bin/Release/net48/Selravik.Neon.Client.Tests.dll
 if [ -f "$client" ]; then
   runner=$(ls "${NUGET_PACKAGES:-$HOME/.nuget/packages}"/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
-  MONO_IOMAP=all mono "$runner" "$client" || status=1
+  # the tray tests create WinForms controls: Mono needs a display, so run under Xvfb where there is none
+  display=(); [ -z "${DISPLAY:-}" ] && display=(xvfb-run -a)
+  MONO_IOMAP=all "${display[@]}" mono "$runner" "$client" || status=1
 fi
 exit $status

@@ -190,8 +190,8 @@ namespace Selravik.Neon.Client
                 .SingleInstance();
 
             // Every consumer of Func<ApiKeyEncryptionMode> gets a delegate that always returns
-            // Ibio.
-            builder.Register(_ => new Func<ApiKeyEncryptionMode>(() => ApiKeyEncryptionMode.Ibio))
+            // AcceptEncryptedOrDecryptedApiKey (the configuration tool saves the key in clear text).
+            builder.Register(_ => new Func<ApiKeyEncryptionMode>(() => ApiKeyEncryptionMode.AcceptEncryptedOrDecryptedApiKey))
                 .As<Func<ApiKeyEncryptionMode>>();
 
             builder.RegisterType<DeviceManager>()

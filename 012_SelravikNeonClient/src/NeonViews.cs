@@ -76,7 +76,7 @@ namespace Selravik.Neon.Client
                     case MenuItemType.OpenLog:
                         OpenLog();
                         break;
-                    case MenuItemType.ContactSupport:
+                    case MenuItemType.Support:
                         await OpenSupportWindowAsync();
                         break;
                     case MenuItemType.Exit:

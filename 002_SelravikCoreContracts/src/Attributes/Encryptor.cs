@@ -1,7 +1,7 @@
 namespace Selravik.Core.Contracts.Attributes
 {
     /// <summary>
-    /// Values are implicit (Static 0, Root 1, Organization 2), so reordering changes them.
+    /// Values are implicit (Static 0, Root 1, Organization 2, Aes 3), so reordering changes them.
     /// </summary>
     public enum Encryptor
     {
@@ -10,5 +10,7 @@ namespace Selravik.Core.Contracts.Attributes
         Root,
 
         Organization,
+
+        Aes,
     }
 }

@@ -8,5 +8,15 @@ namespace Selravik.Core.Contracts.Attributes
         String,
 
         Int,
+
+        Raw,
+
+        IntegerValue,
+
+        EnumValues,
+
+        EnumerationObject,
+
+        StringUnionExported,
     }
 }

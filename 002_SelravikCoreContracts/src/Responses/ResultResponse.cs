@@ -1,4 +1,6 @@
 using System;
+using System.Text.Json;
+using System.Text.Json.Serialization;
 using JetBrains.Annotations;
 
 namespace Selravik.Core.Contracts.Responses;
@@ -14,4 +16,19 @@ public class ResultResponse<TErrorType, TValue> : IResultValueResponse<TValue>, 
     public TValue? Value { get; set; }
 
     public ResponseError<TErrorType>? Error { get; set; }
+
+    /// <summary>
+    /// Same form as ResultErrorResponse.ToJson: camelCase, nulls left out, enums as text.
+    /// </summary>
+    public string ToJson(bool indented = false)
+    {
+        var options = new JsonSerializerOptions
+        {
+            PropertyNamingPolicy = JsonNamingPolicy.CamelCase,
+            WriteIndented = indented,
+            DefaultIgnoreCondition = JsonIgnoreCondition.WhenWritingNull,
+            Converters = { new JsonStringEnumConverter() }
+        };
+        return JsonSerializer.Serialize(this, options);
+    }
 }

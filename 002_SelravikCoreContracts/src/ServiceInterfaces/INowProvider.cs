@@ -2,6 +2,9 @@ using System;
 
 namespace Selravik.Core.Contracts.ServiceInterfaces
 {
+    /// <summary>
+    /// Callers read the clock through this so tests can fix the current time.
+    /// </summary>
     public interface INowProvider
     {
         DateTimeOffset GetUtcNow();

@@ -41,12 +41,12 @@ namespace Selravik.Core.Helpers
             return sb.ToString();
         }
 
-        public static T Parse<T>(string inputValue)
+        public static T Parse<T>(this string inputValue)
         {
             return (T)Parse(inputValue, typeof(T));
         }
 
-        public static object Parse(string inputValue, Type type)
+        public static object Parse(this string inputValue, Type type)
         {
             var typeConverter = System.ComponentModel.TypeDescriptor.GetConverter(type);
             if (typeConverter == null)
@@ -73,7 +73,7 @@ namespace Selravik.Core.Helpers
         /// Skips null items and items whose trimmed text is empty, and the separator goes only
         /// between kept values. For example, [" a ", null, "", "b"] with "," gives "a,b".
         /// </summary>
-        public static string ConcatNonEmptyValues<T>(IEnumerable<T> values, string separator)
+        public static string ConcatNonEmptyValues<T>(this IEnumerable<T> values, string separator)
         {
             var sb = new StringBuilder();
 

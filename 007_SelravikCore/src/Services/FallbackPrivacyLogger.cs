@@ -8,6 +8,8 @@ namespace Selravik.Core.Services
     /// </summary>
     public class FallbackPrivacyLogger<T> : IPrivacyLogger<T>
     {
+        private readonly ILogger<T> _logger;
+
         public FallbackPrivacyLogger(ILogger<T> logger)
         {
             _logger = logger;

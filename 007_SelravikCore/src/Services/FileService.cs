@@ -5,7 +5,7 @@ using Selravik.Core.Contracts.ServiceInterfaces;
 
 namespace Selravik.Core.Services
 {
-    public class FileService : IFileService
+    public class FileService : IFileService, Selravik.Core.Contracts.ServiceInterfaces.IFileService
     {
         public void CreateDirectory(string path)
         {
@@ -56,6 +56,22 @@ namespace Selravik.Core.Services
             // work successfully every time. I did not spot issue in debugger so it was a problem of timing 
             // of when file locks were released. Unsure if this is different in other runtime environments.
             await DeleteDirectoryIfExistsWithRetryAsync(path, 2);
+        }
+
+        public void DeleteDirectoryIfExists(string path)
+        {
+            if (Directory.Exists(path))
+            {
+                Directory.Delete(path, true);
+            }
+        }
+
+        public void DeleteFileIfExists(string path)
+        {
+            if (File.Exists(path))
+            {
+                File.Delete(path);
+            }
         }
 
         public virtual bool FileExists(string path)

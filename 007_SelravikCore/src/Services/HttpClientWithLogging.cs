@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Threading.Tasks;
+using Microsoft.Extensions.Logging;
 using Selravik.Core.Contracts.Error;
 using Selravik.Core.Contracts.Models;
 using Selravik.Core.Contracts.Types;

@@ -66,3 +66,10 @@ public interface IPrivacyLogger : ILogger
     /// </summary>
     void LogSensitiveError(Exception exception, string message, string sensitiveMessage);
 }
+
+/// <summary>
+/// The privacy logger of one category, injected like ILogger&lt;T&gt;.
+/// </summary>
+public interface IPrivacyLogger<out TCategoryName> : IPrivacyLogger, ILogger<TCategoryName>
+{
+}

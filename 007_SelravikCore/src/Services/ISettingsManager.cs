@@ -12,4 +12,11 @@ namespace Selravik.Core.Services
 
         Task<TReadModel> GetSettingsAsync();
     }
+
+    /// <summary>
+    /// Settings read and written as the same model type.
+    /// </summary>
+    public interface ISettingsManager<TModel> : ISettingsManager<TModel, TModel>
+    {
+    }
 }

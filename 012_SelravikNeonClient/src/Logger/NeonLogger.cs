@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using NLog;
 using NLog.Config;
+using NLog.Targets;
 using Selravik.Neon.Client.Core.Logger;
 using ILogger = Selravik.Neon.Client.Core.Logger.ILogger;
 using LogLevel = NLog.LogLevel;
@@ -95,6 +96,15 @@ public class NeonLogger : ILogger
 	public bool IsFatalEnabled => _logger.IsFatalEnabled;
 
 	/// <summary>
+	/// The file of the target "logfile" in NLog.config, as it is named for an event written now.
+	/// </summary>
+	public string GetCurrentLogFileName()
+	{
+		var fileTarget = LogManager.Configuration?.FindTargetByName<FileTarget>("logfile");
+		return fileTarget == null ? null : System.IO.Path.GetFullPath(fileTarget.FileName.Render(new LogEventInfo { TimeStamp = DateTime.Now }));
+	}
+
+	/// <summary>
 	/// Returns the index just past the first run of skipped frames; for example, with frames 0 to 2
 	/// skipped and frame 3 the caller, it returns 3. Zero means no frame was skipped.
 	/// </summary>
@@ -137,7 +147,7 @@ public class NeonLogger : ILogger
 				return LogLevel.Debug;
 			case Selravik.Neon.Client.Core.Logger.LogLevel.Info:
 				return LogLevel.Info;
-			case Selravik.Neon.Client.Core.Logger.LogLevel.Warn:
+			case Selravik.Neon.Client.Core.Logger.LogLevel.Warning:
 				return LogLevel.Warn;
 			case Selravik.Neon.Client.Core.Logger.LogLevel.Error:
 				return LogLevel.Error;

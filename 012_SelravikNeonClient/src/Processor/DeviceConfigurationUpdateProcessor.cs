@@ -15,6 +15,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using IDevice = Selravik.Neon.Client.Core.Device.IDevice;
+using DeviceConfigurationUpdateState = Selravik.Neon.Web.Contracts.Types.DeviceConfigurationUpdateState;
 
 namespace Selravik.Neon.Client.Processor
 {
@@ -257,7 +259,7 @@ namespace Selravik.Neon.Client.Processor
 
                     // Values the adapter reports as unchanged are left out of ProcessedValues, so
                     // only actual changes appear in the result.
-                    if (result.ChangeType != ChangeTypeEnum.Unchanged)
+                    if (result.ChangeType != ChangeTypeEnum.ValueIsSameAsOnDevice)
                     {
                         State.ProcessedValues.Add(new DeviceConfigurationProcessedValue(pendingValue)
                         {

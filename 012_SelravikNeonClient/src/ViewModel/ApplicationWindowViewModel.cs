@@ -7,7 +7,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Selravik.Neon.Client.Core.Logger;
 using Selravik.Neon.Client.Core.Messaging.Model;
-using Selravik.Neon.Client.Core.ViewModel;
 
 
 namespace Selravik.Neon.Client.ViewModel
@@ -119,7 +118,7 @@ namespace Selravik.Neon.Client.ViewModel
             {
                 var (viewKey, viewParameter) = eventArgs;
 
-                var clientUserControl = _serviceLocator.GetInstance<UserControl>(viewKey);
+                var clientUserControl = _serviceLocator.GetInstance<System.Windows.Controls.UserControl>(viewKey);
 
                 Content = clientUserControl;
 

@@ -3,7 +3,6 @@ using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
 using Selravik.Neon.Client.Core.Device;
 using Selravik.Neon.Client.Core.Messaging.Model;
-using Selravik.Neon.Client.Core.ViewModel;
 using Selravik.Neon.Client.Processor;
 
 namespace Selravik.Neon.Client.ViewModel
@@ -148,7 +147,7 @@ namespace Selravik.Neon.Client.ViewModel
         /// Safe to call from worker threads, since the properties are changed on the UI dispatcher.
         /// The call does not wait for the update to be applied.
         /// </summary>
-        public void ReportProgress(string status, bool indeterminate, int? percent = null)
+        public void ReportProgress(string status, bool indeterminate = true, int? percent = null)
         {
             _wpfDispatcher.InvokeAsync(() =>
             {

@@ -5,7 +5,6 @@ using System.Linq;
 using GalaSoft.MvvmLight;
 using Selravik.Core.Contracts.Error;
 using Selravik.Neon.Client.Core.Contracts;
-using Selravik.Neon.Client.Core.Contracts.Extensions;
 using Selravik.Neon.Client.Core.Device;
 using Selravik.Neon.Client.Core.Logger;
 using Selravik.Neon.Client.Core.Messaging.Model;
@@ -74,7 +73,7 @@ namespace Selravik.Neon.Client.ViewModel
 
             if (!state.OperationActivations.IsJobImportActive)
             {
-                var isJobImportDisabled = state.OperationActivations.JobImportInactiveReason == JobImportInactiveReason.InactiveDueToSetting;
+                var isJobImportDisabled = state.OperationActivations.JobImportInactiveReason == JobImportInactiveReason.JobImportDisabled;
                 var protocolItem = new ProtocolViewModelItem(Translate("TextJobImportDisabled") + " " + Translate("TextPleaseContactYourAdministrator"));
                 // The one-element array filtered by isJobImportDisabled yields an empty list
                 // unless import was switched off by a setting, so any other inactive reason adds
@@ -470,7 +469,7 @@ namespace Selravik.Neon.Client.ViewModel
             string Translate(string key) => localizationService.GetLocalizedString(key);
 
             // Any reason other than a disabling setting is reported as a missing licence.
-            var jobImportErrorKey = state.OperationActivations.JobImportInactiveReason == JobImportInactiveReason.InactiveDueToSetting ? Translate("TextJobImportDisabled") : Translate("TextNoLicenseAvailable");
+            var jobImportErrorKey = state.OperationActivations.JobImportInactiveReason == JobImportInactiveReason.JobImportDisabled ? Translate("TextJobImportDisabled") : Translate("TextNoLicenseAvailable");
             jobImportErrorKey += " " + Translate("TextPleaseContactYourAdministrator");
 
             return new[]

@@ -251,7 +251,8 @@ namespace Selravik.Neon.Client.ViewModel
 
         private static string GetConfigFilePath()
         {
-            return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Selravik.ArgonDevice.Client.exe.config");
+            // The running client's own exe.config, the file the configuration tool writes.
+            return AppDomain.CurrentDomain.SetupInformation.ConfigurationFile;
         }
 
         private static string GetLogDir()
@@ -285,14 +286,17 @@ namespace Selravik.Neon.Client.ViewModel
         private static string EscapeConfigFile(string configFilePath)
         {
             // Keeps the opening tags and closing tag, and replaces only the text between <value>
-            // and </value> of the ApiKey setting.
+            // and </value> of the ApiKey setting, or the value attribute of the
+            // <add key="ApiKey" value="..."/> that the configuration tool writes.
             const string pattern = "(<setting name=\"ApiKey\"([^<]*)<value>)([^<]*)(</value>)";
             const string replacement = "$1*****$4";
+            const string appSettingPattern = "(<add\\s+key=\"ApiKey\"\\s+value=\")([^\"]*)(\")";
 
             var configFileContent = File.ReadAllText(configFilePath);
             // Singleline lets the attribute part span line breaks between the setting tag and its
             // value.
-            return Regex.Replace(configFileContent, pattern, replacement, RegexOptions.Singleline);
+            var escaped = Regex.Replace(configFileContent, pattern, replacement, RegexOptions.Singleline);
+            return Regex.Replace(escaped, appSettingPattern, "$1*****$3");
         }
 
         private void AddCustomerDetailsToSubject(MailMessage mailMessage)

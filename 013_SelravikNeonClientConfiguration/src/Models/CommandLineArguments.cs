@@ -10,7 +10,7 @@ namespace Selravik.Neon.Client.Configuration.Models
     public class CommandLineArguments
     {
         #region arguments
-        [Option("configuration-file", Required = false, HelpText = "Configuration File to be processed. Default = Selravik.ArgonDevice.Client.exe.config in same directory")]
+        [Option("configuration-file", Required = false, HelpText = "Configuration File to be processed. Default = Selravik.Neon.Client.exe.config in same directory")]
         public string ConfigurationFile { get; set; }
 
         [Option("backup-configuration-file", Required = false, HelpText = "Backup of configuration file. Values are taken over from this file.")]

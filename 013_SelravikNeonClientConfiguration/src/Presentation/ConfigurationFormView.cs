@@ -41,6 +41,7 @@ namespace Selravik.Neon.Client.Configuration.Presentation
         private TextBox _apiKey;
         private Label _serverUrlLabel;
         private TextBox _serverUrl;
+        private Models.Configuration? _configuration;
 
         public ConfigurationFormView()
         {
@@ -75,6 +76,7 @@ namespace Selravik.Neon.Client.Configuration.Presentation
 
         public void UpdateView(Models.Configuration configuration, bool skipStartArgonDevice)
         {
+            _configuration = configuration;
             _serverUrl.Text = configuration.ServerUrl;
             _apiKey.Text = configuration.ApiKey;
 
@@ -120,7 +122,10 @@ namespace Selravik.Neon.Client.Configuration.Presentation
             {
                 ServerUrl = _serverUrl.Text,
                 ApiKey = _apiKey.Text,
-                Culture = culture
+                Culture = culture,
+                // The two flags have no input in the form; they keep the shown values.
+                DisplayProcessWindowOnChangesOnly = _configuration?.DisplayProcessWindowOnChangesOnly ?? false,
+                DoNotUpdateDevicesAfterSessionUnlock = _configuration?.DoNotUpdateDevicesAfterSessionUnlock ?? false
             };
         }
 

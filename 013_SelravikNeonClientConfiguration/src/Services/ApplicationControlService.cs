@@ -1,6 +1,7 @@
 using System.Diagnostics;
 using System.IO;
 using Microsoft.Win32.TaskScheduler;
+using Selravik.Neon.Client.Core.Settings;
 
 namespace Selravik.Neon.Client.Configuration.Services;
 
@@ -12,13 +13,19 @@ public class ApplicationControlService: IApplicationControlService
     /// </summary>
     public void RunNeonClientWithoutAdministrativePrivileges(string exeName)
     {
+        // Off Windows the TaskScheduler package fails in its type initializer, and the half-made
+        // instance it leaves ends the process when finalized; report the missing host instead.
+        if (Environment.OSVersion.Platform != PlatformID.Win32NT)
+        {
+            throw new PlatformNotSupportedException("Windows Task Scheduler is not available on this system.");
+        }
+
         // based on https://stackoverflow.com/questions/15217165/c-sharp-run-another-executable-as-admin
         using var ts = new TaskService();
         var task = ts.NewTask();
         task.Principal.RunLevel = TaskRunLevel.LUA;
         task.Actions.Add(new ExecAction(exeName, ""));
-        ts.RootFolder.RegisterTaskDefinition("RunArgonClient", task);
-        ts.RootFolder.GetTask("RunArgonClient").Run();
+        ts.RootFolder.RegisterTaskDefinition("RunArgonClient", task).Run();
         try
         {
             ts.RootFolder.DeleteTask("RunArgonClient", false);
@@ -37,7 +44,7 @@ public class ApplicationControlService: IApplicationControlService
     /// </summary>
     public void KillRunningNeonClient(string neonClientDirectory)
     {
-        var exeName = $"{neonClientDirectory}\\Selravik.ArgonDevice-Client.exe";
+        var exeName = $"{neonClientDirectory}\\{SettingsConstants.NeonConfigurationFileName}.{SettingsConstants.ExeFileExtension}";
         var currentProcess = Process.GetCurrentProcess();
         var processes = Process.GetProcessesByName(Path.GetFileNameWithoutExtension(exeName));
         foreach (var process in processes)

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using CommandLine;
-using Selravik.Core.Xml;
 using Selravik.Neon.Client.Configuration.Models;
 using Selravik.Neon.Client.Core.Settings;
 

@@ -136,8 +136,8 @@ namespace Selravik.Neon.Client.Configuration.Services
         }
 
         /// <summary>
-        /// Each of the five keys found in the backup is appended to appSettings as a new add
-        /// element. Keys missing from the backup leave the config file as it was.
+        /// Each of the five keys found in the backup updates its add element in appSettings, or is
+        /// appended as a new one. Keys missing from the backup leave the config file as it was.
         /// </summary>
         public void CopyBackupConfigurationFileValuesToConfigurationFile()
         {
@@ -169,6 +169,13 @@ namespace Selravik.Neon.Client.Configuration.Services
                     XmlNode sourceNode = sourceDoc.DocumentElement.SelectSingleNode($"{SettingsConstants.AppSettingsSectionTag}/{SettingsConstants.AddTag}[@{SettingsConstants.AttributeKey}='{key}']");
                     if (sourceNode?.Attributes != null)
                     {
+                        var existingNode = targetNode.SelectSingleNode($"{SettingsConstants.AddTag}[@{SettingsConstants.AttributeKey}='{key}']");
+                        if (existingNode != null)
+                        {
+                            existingNode.Attributes[SettingsConstants.AttributeValue].Value = sourceNode.Attributes[SettingsConstants.AttributeValue].Value;
+                            continue;
+                        }
+
                         var ownerDoc = targetNode.OwnerDocument;
                         var newNode = ownerDoc.CreateNode(XmlNodeType.Element, SettingsConstants.AddTag, null);
                         var attribute = ownerDoc.CreateAttribute(SettingsConstants.AttributeKey);
@@ -188,11 +195,16 @@ namespace Selravik.Neon.Client.Configuration.Services
             return File.Exists(BackupFileName);
         }
 
+        private string? _backupFileName;
+
         /// <summary>
-        /// The backup sits in the same directory as the config file.
+        /// Unless set (--backup-configuration-file), the backup sits in the same directory as the config file.
         /// </summary>
-        private string BackupFileName =>
-            Path.Combine(GetNeonClientDirectory(), $"{SettingsConstants.ConfigurationFileBackupName}.{SettingsConstants.ExeFileExtension}.config");
+        public string BackupFileName
+        {
+            get => _backupFileName ?? Path.Combine(GetNeonClientDirectory(), $"{SettingsConstants.ConfigurationFileBackupName}.{SettingsConstants.ExeFileExtension}.config");
+            set => _backupFileName = value;
+        }
 
         private string GetNeonClientDirectory()
         {

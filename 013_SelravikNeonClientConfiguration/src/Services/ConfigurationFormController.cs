@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Windows.Forms;
 using Selravik.Neon.Client.Configuration.Models;
+using Selravik.Neon.Client.Core.Settings;
 
 namespace Selravik.Neon.Client.Configuration.Services
 {
@@ -171,7 +172,8 @@ namespace Selravik.Neon.Client.Configuration.Services
             if (runNeonClient)
             {
                 _applicationControlService.KillRunningNeonClient(neonClientDirectory);
-                _applicationControlService.RunNeonClientWithoutAdministrativePrivileges(neonClientDirectory);
+                _applicationControlService.RunNeonClientWithoutAdministrativePrivileges(
+                    Path.Combine(neonClientDirectory, $"{SettingsConstants.NeonConfigurationFileName}.{SettingsConstants.ExeFileExtension}"));
             }
         }
 

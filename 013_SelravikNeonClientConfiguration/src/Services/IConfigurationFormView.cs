@@ -16,12 +16,19 @@ namespace Selravik.Neon.Client.Configuration.Services
 
         event EventHandler? OnCheckConnection;
 
+        /// <summary>
+        /// Write-only; callers set it to mark a running operation and cannot read it back.
+        /// </summary>
         bool IsBusy { set; }
 
         void Close();
 
         bool StartArgonDevice { get; }
 
+        /// <summary>
+        /// The flag controls whether the StartArgonDevice choice is left out when showing the
+        /// configuration.
+        /// </summary>
         void UpdateView(Models.Configuration configuration, bool skipStartArgonDevice);
 
         /// <summary>

@@ -63,5 +63,11 @@ namespace Selravik.Neon.Web.Contracts.Errors
         WinscribeWorkflowSync = 23,
 
         ConnectionToDatabaseFailed = 24,
+
+        AllowAudioPlaybackAccountMissing = 25,
+
+        AllowAudioPlaybackFeatureMissing = 26,
+
+        FirmwareHasNoVersionTag = 27,
     }
 }

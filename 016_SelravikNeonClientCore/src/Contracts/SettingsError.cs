@@ -11,5 +11,6 @@ namespace Selravik.Neon.Client.Core.Contracts
         None = 0,
         ServerSettingsError = 1,
         UserSettingsError = 2,
+        Unknown = 4,
     }
 }

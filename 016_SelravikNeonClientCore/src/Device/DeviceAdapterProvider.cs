@@ -21,6 +21,7 @@ using Selravik.Neon.Client.Core.Web;
 using Selravik.Neon.DeviceConfiguration.Shared.Helpers;
 using Selravik.Neon.Web.Contracts.Mapping;
 using Selravik.Neon.Web.Contracts.Models;
+using FirmwareVersion = Selravik.Neon.Client.Core.Contracts.FirmwareVersion;
 
 namespace Selravik.Neon.Client.Core.Device
 {
@@ -369,7 +370,7 @@ namespace Selravik.Neon.Client.Core.Device
         /// treated as already present at app start.
         /// </summary>
         internal static UpdateTrigger GetUpdateTriggerOnDeviceConnected (DeviceEventArgs args)
-            => args.Device.PluggedInType != default (PluggedInType) ?
+            => args.Device.PluggedInType != default (DevicePluggedInType) ?
                    UpdateTrigger.DeviceConnected :
                    UpdateTrigger.AppStart;
         private async Task UpdateFirmwareAsync (IDeviceAdapter              adapter,
@@ -544,7 +545,7 @@ namespace Selravik.Neon.Client.Core.Device
             // The playback task is stored on the state rather than awaited, so sounds play while
             // the UI continues.
             processState.AudioPlaybacks.Add (_audioService.PlayAsync (soundsToPlay,
-                                                                       settings: settings));
+                                                                       jobImportSettingsModel: settings));
         }
         /// <summary>
         /// Disposing unsubscribes and deinitializes the adapters and stops executions.

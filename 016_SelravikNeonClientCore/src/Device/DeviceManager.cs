@@ -78,7 +78,7 @@ namespace Selravik.Neon.Client.Core.Device
                 int neonDeviceId = await _webClient.Device.CreateOrUpdateAsync(deviceModel);
                 return neonDeviceId;
             }
-            catch (NeonWebException e) when (e.ErrorType == ErrorType.NoValidDeviceLicenseAvailable)
+            catch (NeonWebException e) when (e.ErrorType == ErrorType.NotEnoughLicenses)
             {
                 _logger.Warning($"Device {device.Name} ({deviceSerialNumber}) could not be imported, because there is no valid license available.");
                 return null;
@@ -103,7 +103,7 @@ namespace Selravik.Neon.Client.Core.Device
                 var task = await _webClient.Device.GetFirmwareUpdateTaskAsync(neonDeviceId, device.FirmwareVersion?.ToString() ?? throw new InvalidOperationException("no firmware version"));
                 return (task, true);
             }
-            catch (NeonWebException e) when (e.ErrorType == ErrorType.NoValidDeviceLicenseAvailable)
+            catch (NeonWebException e) when (e.ErrorType == ErrorType.NotEnoughLicenses)
             {
                 _logger.Warning($"Device {device.Name} ({device.SerialNumber}) could not be upgraded / downgraded, because there are not enough licenses available.");
             }
@@ -206,7 +206,7 @@ namespace Selravik.Neon.Client.Core.Device
             catch (Exception e)
             {
                 _logger.Error(e, e.Message);
-                return ValidationResult<bool>.Failure(ErrorType.GenericError);
+                return ValidationResult<bool>.Failure(ErrorType.DefaultError);
             }
         }
 

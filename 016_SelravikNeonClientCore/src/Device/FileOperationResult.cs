@@ -22,5 +22,13 @@ namespace Selravik.Neon.Client.Core.Device
         {
             return new FileOperationResult { IsSuccessful = false, ErrorText = e.Message };
         }
+
+        /// <summary>
+        /// Keeps the given message followed by the message of the innermost exception.
+        /// </summary>
+        public static FileOperationResult Error(Exception e, string errorMessage)
+        {
+            return new FileOperationResult { IsSuccessful = false, ErrorText = errorMessage + " " + e.GetBaseException().Message };
+        }
     }
 }

@@ -12,8 +12,8 @@ public static class ErrorTypeExtensions
     {
         return errorType switch
         {
-            ErrorType.FailedToConnectJobImportService => "Skip job import. Network communication error.",
-            ErrorType.MissingJobImportLicense => "Skip job import. Job import license is not available.",
+            ErrorType.NetworkCommunicationError => "Skip job import. Network communication error.",
+            ErrorType.JobImportLicenseNotAvailable => "Skip job import. Job import license is not available.",
             ErrorType.JobImportDisabled => "Skip job import. Job import is disabled.",
             ErrorType.JobImportDirectoryNotAvailable => "Skip job import. Job import directory is not available.",
             _ => errorType.ToString()

@@ -48,7 +48,7 @@ namespace Selravik.Neon.Client.Core.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Copying completed.
+        ///   Looks up a localized string similar to CopyComplete.en.mp3 (the audio resource of the culture).
         /// </summary>
         internal static string AudioFileCopyComplete {
             get {
@@ -57,7 +57,7 @@ namespace Selravik.Neon.Client.Core.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Copying ended prematurely. Retry.
+        ///   Looks up a localized string similar to CopyError.en.mp3 (the audio resource of the culture).
         /// </summary>
         internal static string AudioFileCopyError {
             get {
@@ -66,7 +66,7 @@ namespace Selravik.Neon.Client.Core.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to No jobs found.
+        ///   Looks up a localized string similar to NoJobsFound.en.mp3 (the audio resource of the culture).
         /// </summary>
         internal static string AudioFileNoJobsFound {
             get {
@@ -75,7 +75,7 @@ namespace Selravik.Neon.Client.Core.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Start copying.
+        ///   Looks up a localized string similar to StartCopying.en.mp3 (the audio resource of the culture).
         /// </summary>
         internal static string AudioFileStartCopying {
             get {
@@ -84,7 +84,7 @@ namespace Selravik.Neon.Client.Core.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Jobs with an incomplete metadata structure were found.
+        ///   Looks up a localized string similar to UnfinishedJobs.en.mp3 (the audio resource of the culture).
         /// </summary>
         internal static string AudioFileUnfinishedJobs {
             get {

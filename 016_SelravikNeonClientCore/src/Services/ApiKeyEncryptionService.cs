@@ -1,5 +1,4 @@
 using System;
-using Selravik.Core.Logic;
 using Selravik.Core.Services;
 
 namespace Selravik.Neon.Client.Core.Services

@@ -10,7 +10,6 @@ using Selravik.Core.Services;
 using Selravik.Neon.Client.Core.Contracts;
 using Selravik.Neon.Client.Core.Device;
 using Selravik.Neon.Client.Core.Logger;
-using Selravik.Neon.Client.Hardware.Olympus.Extensions;
 using Selravik.Neon.Client.Hardware.Olympus.Helpers;
 using Selravik.Neon.Client.Hardware.Olympus.Models;
 using Selravik.Neon.Client.Hardware.Olympus.Models.SupportedDevices;
@@ -21,6 +20,10 @@ using Selravik.Neon.DeviceConfiguration.Shared.Services;
 using Selravik.Neon.Web.Contracts.Mapping;
 using Selravik.Neon.Web.Contracts.Models;
 using Selravik.Neon.Web.Contracts.Types;
+using Device = Selravik.Neon.Client.Core.Device.Device;
+using IDevice = Selravik.Neon.Client.Core.Device.IDevice;
+using FirmwareVersion = Selravik.Neon.Client.Core.Contracts.FirmwareVersion;
+using KeywordType = Selravik.Neon.DeviceConfiguration.Shared.Model.KeywordType;
 
 namespace Selravik.Neon.Client.Hardware.Olympus.Providers
 {
@@ -58,7 +61,7 @@ namespace Selravik.Neon.Client.Hardware.Olympus.Providers
             {
                 case oaDeviceEvent.OA_EVENT_DEVICE_CONNECT:
                     var device = _deviceManager.GetDevice(handle);
-                    OnDeviceConnected(device, DevicePluggedInType.Usb);
+                    OnDeviceConnected(device, DevicePluggedInType.OnRuntime);
                     break;
                 case oaDeviceEvent.OA_EVENT_DEVICE_DISCONNECT:
                     // Passes null when the handle is not among the connected devices.
@@ -163,7 +166,7 @@ namespace Selravik.Neon.Client.Hardware.Olympus.Providers
             IntPtr firmwareDataPtr;
 
             var deviceFirmwareType = FirmwareDeviceTypeMapping.GetFirmwareDeviceType(device.Type);
-            if (deviceFirmwareType == FirmwareDeviceType.Rm)
+            if (deviceFirmwareType == FirmwareDeviceType.OlympusRecMic)
             {
                 var rmDevice = (IOARmDevice)_deviceManager.GetDevice((uint)device.Id);
                 // The iid is copied to a local because a static readonly field cannot be passed by
@@ -171,7 +174,7 @@ namespace Selravik.Neon.Client.Hardware.Olympus.Providers
                 var iid = IID_IOAFirmwareUpdate;
                 rmDevice.QueryRmFunctionInterface(ref iid, out firmwareDataPtr);
             }
-            else if (deviceFirmwareType == FirmwareDeviceType.RecMic)
+            else if (deviceFirmwareType == FirmwareDeviceType.OmSystemRecMic)
             {
                 // Thrown inside UpdateFirmwareAsync's try block, so callers see this as a firmware
                 // update failure event rather than an exception.
@@ -258,10 +261,10 @@ namespace Selravik.Neon.Client.Hardware.Olympus.Providers
             if (HasValueChanged(targetValue, originalValue))
             {
                 olympusEntry.WriteToDevice(pendingDeviceSettings, targetValue);
-                return new UpdateDeviceConfigurationValueResult(originalValue, ChangeTypeEnum.Change);
+                return new UpdateDeviceConfigurationValueResult(originalValue, ChangeTypeEnum.ValueChangedOnDevice);
             }
 
-            return new UpdateDeviceConfigurationValueResult(originalValue, ChangeTypeEnum.NoChange);
+            return new UpdateDeviceConfigurationValueResult(originalValue, ChangeTypeEnum.ValueIsSameAsOnDevice);
 
             bool HasValueChanged(string newValue, string oldValue)
             {
@@ -426,7 +429,7 @@ namespace Selravik.Neon.Client.Hardware.Olympus.Providers
                     }
 
                     break;
-                case KeywordType.Job:
+                case KeywordType.JobType:
                     var jobIndex = GetWorkflowIndexOfId(workflow, deviceType, deviceSettings, oldActiveEntry);
                     if (deviceSettings.OADvrSettings.Advanced_WorktypeList_EntryCount > 0)
                     {
@@ -498,7 +501,7 @@ namespace Selravik.Neon.Client.Hardware.Olympus.Providers
         {
             return keywordType switch
             {
-                KeywordType.Job => deviceSettings
+                KeywordType.JobType => deviceSettings
                                    .Advanced_WorktypeList_WorkType[index].optionItem
                                    .Where(x => !string.IsNullOrEmpty(x.label))
                                    .Select((x, i) => new DeviceConfigurationWorkflowOptionalItem

@@ -21,6 +21,7 @@ using Selravik.Neon.Web.Contracts.Errors;
 using Selravik.Neon.Web.Contracts.Mapping;
 using PIA.DpmCtrlLib;
 using PIA.SpMikeCtrl;
+using IDevice = Selravik.Neon.Client.Core.Device.IDevice;
 
 namespace Selravik.Neon.Client.Hardware.Philips.Providers
 {
@@ -41,6 +42,35 @@ namespace Selravik.Neon.Client.Hardware.Philips.Providers
         }
 
         public override Guid AdapterId { get; } = new Guid("678AB810-4816-426D-A360-18CE63666C23");
+
+        /// <summary>
+        /// The SpeechMike scan runs first, so devices the DPM control then reports count as
+        /// plugged in on startup.
+        /// </summary>
+        public override void Initialize()
+        {
+            _devicesConnectedOnStartup = GetDevicesConnectedOnStartup();
+            _dpmControl = new DPMControl();
+            _dpmControl.DPMEventDeviceReady += DpmControlDPMEventDeviceReady;
+            _dpmControl.DPMEventDeviceDisconnected += DpmControlDPMEventDeviceDisconnected;
+            _dpmControl.DPMEventProgress += DpmControlDPMEventProgress;
+            _dpmControl.Initialize();
+            IsInitialized = true;
+        }
+
+        public override void Deinitialize()
+        {
+            if (_dpmControl != null)
+            {
+                _dpmControl.DPMEventDeviceReady -= DpmControlDPMEventDeviceReady;
+                _dpmControl.DPMEventDeviceDisconnected -= DpmControlDPMEventDeviceDisconnected;
+                _dpmControl.DPMEventProgress -= DpmControlDPMEventProgress;
+                _dpmControl.Deinitialize();
+                _dpmControl = null;
+            }
+            IsInitialized = false;
+            base.Deinitialize();
+        }
 
         private void DpmControlDPMEventDeviceReady(int deviceId)
         {
@@ -229,13 +259,13 @@ namespace Selravik.Neon.Client.Hardware.Philips.Providers
             // A device counts as already plugged in only if its unique key was seen by the
             // SpeechMike scan before the DPM control started.
             var pluggedInType = _devicesConnectedOnStartup.Contains(uniqueKey) ?
-                DevicePluggedInType.AlreadyPluggedIn :
-                DevicePluggedInType.PluggedInAtRuntime;
+                DevicePluggedInType.OnStartup :
+                DevicePluggedInType.OnRuntime;
 
-            if (pluggedInType == DevicePluggedInType.AlreadyPluggedIn)
+            if (pluggedInType == DevicePluggedInType.OnStartup)
             {
                 // Removing the key makes only the first connection after startup count as
-                // AlreadyPluggedIn; a later replug of the same device is PluggedInAtRuntime.
+                // OnStartup; a later replug of the same device is OnRuntime.
                 _devicesConnectedOnStartup.Remove(uniqueKey);
             }
 
@@ -283,8 +313,8 @@ namespace Selravik.Neon.Client.Hardware.Philips.Providers
             }
 
             var changedType = hasValueChanged
-                ? ChangeTypeEnum.Success
-                : ChangeTypeEnum.NoChangeRequired;
+                ? ChangeTypeEnum.ValueChangedOnDevice
+                : ChangeTypeEnum.ValueIsSameAsOnDevice;
 
             // Returns the value read before the write, not the target value.
             return new UpdateDeviceConfigurationValueResult(currentValue, changedType);
@@ -415,7 +445,7 @@ namespace Selravik.Neon.Client.Hardware.Philips.Providers
                     // numbers, so gaps on the device are not kept.
                     if (!string.IsNullOrWhiteSpace(keyWord))
                     {
-                        items.Add(new DeviceConfigurationWorkflowItem(keyWord, orderCount++));
+                        items.Add(new DeviceConfigurationWorkflowItem(keyWord, orderCount++, null, null, null, null, null));
                     }
                 }
 
@@ -486,7 +516,7 @@ namespace Selravik.Neon.Client.Hardware.Philips.Providers
 
             if (hasFirmwareIssue && keyword.Contains(forbiddenCharacter))
             {
-                return new ServiceException<ErrorType>(ErrorType.ForbiddenCharacterInKeyword, keyword, forbiddenCharacter, deviceSettings.FirmwareVersion);
+                return new ServiceException<ErrorType>(ErrorType.KeywordContainsUnsupportedCharactersInLegacyFirmwareVersion, keyword, forbiddenCharacter, deviceSettings.FirmwareVersion);
             }
 
             return null;
@@ -585,7 +615,7 @@ namespace Selravik.Neon.Client.Hardware.Philips.Providers
             // the first completed or failed event from any operation.
             _dpmControl.DPMEventCopyOperationFailed += OnDpmControlOnDPMEventCopyOperationFailed;
 
-            GetDpmDevice(device.Id).FileOperation.BeginDeleteFileFromDevice(((PhilipsAudioFile)audioFile).FilePath);
+            GetDpmDevice(device.Id).FileOperation.BeginDeleteFileFromDevice(audioFile.FileInfo.FileName);
 
             return await tcs.Task;
 
@@ -636,6 +666,14 @@ namespace Selravik.Neon.Client.Hardware.Philips.Providers
                 // "093000" combine to "240131 093000", which is 31 Jan 2024 09:30:00 with the
                 // current culture's two-digit year rule.
                 return DateTime.ParseExact(date, "yyMMdd HHmmss", CultureInfo.CurrentCulture);
+            }
+        }
+
+        private static void CreateDirectoryIfNotExists(string path)
+        {
+            if (!Directory.Exists(path))
+            {
+                Directory.CreateDirectory(path);
             }
         }
 

@@ -12,6 +12,7 @@ using Selravik.Neon.Client.Hardware.Philips.Models;
 using Selravik.Neon.DeviceConfiguration.Shared.Model;
 using Selravik.Neon.Web.Contracts.Mapping;
 using Selravik.Neon.Web.Contracts.Types;
+using IDevice = Selravik.Neon.Client.Core.Device.IDevice;
 
 namespace Selravik.Neon.Client.Hardware.Philips.Providers
 {
@@ -37,7 +38,7 @@ namespace Selravik.Neon.Client.Hardware.Philips.Providers
         private void SpeechMikeControlOnSpmEventDeviceConnected(int deviceId)
         {
             OnDeviceConnected(_speechMikeControl.DeviceInfoFromId[deviceId],
-                DevicePluggedInType.Inserted);
+                DevicePluggedInType.OnRuntime);
         }
 
         private void SpeechMikeControlOnSpmEventDeviceDisconnected(int deviceId)
@@ -180,13 +181,13 @@ namespace Selravik.Neon.Client.Hardware.Philips.Providers
             // version is used.
             switch (firmwareDeviceType)
             {
-                case FirmwareDeviceType.SpeechMike3500Rev1:
+                case FirmwareDeviceType.PhilipsSpeechMikePremiumRev1:
                     if (firmwareData.FirmwareVersionMajorRevision1SpeechMikePremium == 0 &&
                         firmwareData.FirmwareVersionMinorRevision1SpeechMikePremium == 0)
                         return GetFirmwareVersion(firmwareData.FirmwareVersionMajor, firmwareData.FirmwareVersionMinor);
                     return GetFirmwareVersion(firmwareData.FirmwareVersionMajorRevision1SpeechMikePremium,
                         firmwareData.FirmwareVersionMinorRevision1SpeechMikePremium);
-                case FirmwareDeviceType.SpeechMike3500Rev2:
+                case FirmwareDeviceType.PhilipsSpeechMikePremiumRev2:
                     if (firmwareData.FirmwareVersionMajorSpeechMikePremiumAir == 0 &&
                         firmwareData.FirmwareVersionMinorSpeechMikePremiumAir == 0)
                         return GetFirmwareVersion(firmwareData.FirmwareVersionMajor, firmwareData.FirmwareVersionMinor);

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Selravik.Neon.DeviceConfiguration.Shared.ViewModel;
 
 namespace Selravik.Neon.DeviceConfiguration.Shared.Model
 {

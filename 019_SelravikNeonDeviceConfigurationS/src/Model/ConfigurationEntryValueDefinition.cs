@@ -31,11 +31,11 @@ public class ConfigurationEntryValueDefinition : IConfigurationEntryValueDefinit
     /// Builds the two items OFF (false) and ON (true). Exactly one of them is marked default:
     /// defaultValue true marks ON, false marks OFF.
     /// </summary>
-    public static ConfigurationEntryValueDefinition CreateCheckbox(bool defaultValue, ConfigurationEntryValueDefinitionOptions? valueDefinitionOptions = default, ValueDescriptionItemOptions? itemOptionsTrue = default, ValueDescriptionItemOptions? itemOptionsFalse = default)
+    public static ConfigurationEntryValueDefinition CreateCheckbox(bool defaultValue = false, ConfigurationEntryValueDefinitionOptions? valueDefinitionOptions = default, ValueDescriptionItemOptions? itemOptionsTrue = default, ValueDescriptionItemOptions? itemOptionsFalse = default)
     {
         var valueDefinition = new ConfigurationEntryValueDefinition
         {
-            Items = new[]
+            Items = new IValueDescriptionItem[]
             {
                 ValueDescriptionItem.Create(false, "OFF" , SetIsDefault(!defaultValue, itemOptionsFalse)),
                 ValueDescriptionItem.Create(true , "ON"  , SetIsDefault(defaultValue, itemOptionsTrue))

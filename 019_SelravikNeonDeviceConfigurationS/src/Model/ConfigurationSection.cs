@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Selravik.Neon.DeviceConfiguration.Shared.ViewModel;
 
 namespace Selravik.Neon.DeviceConfiguration.Shared.Model
 {

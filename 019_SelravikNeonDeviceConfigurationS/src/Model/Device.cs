@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Selravik.Neon.Web.Contracts.Model;
+using Selravik.Neon.Web.Contracts.Models;
 
 namespace Selravik.Neon.DeviceConfiguration.Shared.Model
 {

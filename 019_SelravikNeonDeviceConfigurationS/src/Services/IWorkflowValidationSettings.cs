@@ -9,7 +9,7 @@ namespace Selravik.Neon.DeviceConfiguration.Shared.Services
     public interface IWorkflowValidationSettings
     {
         int GetMaximumItemsCount(DeviceTypeEnum deviceType, KeywordType keywordType);
-        (int maxLenth, bool shouldIncludeWorkTypePrefix) GetMaximumKeywordLength(DeviceTypeEnum deviceType, KeywordType keywordType);
+        (int MaximumLength, bool AreSpacesAllowed) GetMaximumKeywordLength(DeviceTypeEnum deviceType, KeywordType keywordType);
         int GetKeywordsCount(DeviceTypeEnum deviceType);
         string GetAllowedKeywordCharacters(DeviceTypeEnum deviceType, KeywordType keywordType);
         bool GetIsKeywordUppercaseOnDevice(DeviceTypeEnum deviceType, KeywordType keywordType);

@@ -18,16 +18,16 @@ namespace Selravik.Neon.DeviceConfiguration.Shared.Services
         internal const string OlympusAllowedOptionalItemCharacters = "abcdefghijklmnopqrstuvwxyz0123456789_- ,";
 
         /// <summary>
-        /// Item limits per model: 40 for either keyword type on the DS2500/2600/2700 family, 10
+        /// Item limits per model: 40 for either keyword type on the DPM8000/8200/8500 family, 10
         /// authors or 20 job types on the DS9000/9500/9100 family.
         /// </summary>
         public int GetMaximumItemsCount(DeviceTypeEnum deviceType, KeywordType keywordType)
         {
             switch (deviceType)
             {
-                case DeviceTypeEnum.OlympusDs2700:
-                case DeviceTypeEnum.OlympusDs2500:
-                case DeviceTypeEnum.OlympusDs2600:
+                case DeviceTypeEnum.PhilipsDpm8000:
+                case DeviceTypeEnum.PhilipsDpm8200:
+                case DeviceTypeEnum.PhilipsDpm8500:
                     return 40;
 
                 case DeviceTypeEnum.OlympusDs9000:
@@ -58,9 +58,9 @@ namespace Selravik.Neon.DeviceConfiguration.Shared.Services
         {
             var maximumLength = deviceType switch
             {
-                DeviceTypeEnum.OlympusDs2700 => 29,
-                DeviceTypeEnum.OlympusDs2500 => 29,
-                DeviceTypeEnum.OlympusDs2600 => 29,
+                DeviceTypeEnum.PhilipsDpm8000 => 29,
+                DeviceTypeEnum.PhilipsDpm8200 => 29,
+                DeviceTypeEnum.PhilipsDpm8500 => 29,
                 DeviceTypeEnum.OlympusDs9000 => 16,
                 DeviceTypeEnum.OlympusDs9500 => 16,
                 DeviceTypeEnum.OMSystemDs9100 => 16,
@@ -82,9 +82,9 @@ namespace Selravik.Neon.DeviceConfiguration.Shared.Services
         {
             switch (deviceType)
             {
-                case DeviceTypeEnum.OlympusDs2700:
-                case DeviceTypeEnum.OlympusDs2500:
-                case DeviceTypeEnum.OlympusDs2600:
+                case DeviceTypeEnum.PhilipsDpm8000:
+                case DeviceTypeEnum.PhilipsDpm8200:
+                case DeviceTypeEnum.PhilipsDpm8500:
                     return 4;
 
                 case DeviceTypeEnum.OlympusDs9000:
@@ -98,16 +98,16 @@ namespace Selravik.Neon.DeviceConfiguration.Shared.Services
         }
 
         /// <summary>
-        /// The DS2500/2600/2700 family shares one set for all keyword types, including space and
+        /// The DPM8000/8200/8500 family shares one set for all keyword types, including space and
         /// accented letters.
         /// </summary>
         public string GetAllowedKeywordCharacters(DeviceTypeEnum deviceType, KeywordType keywordType)
         {
             switch (deviceType)
             {
-                case DeviceTypeEnum.OlympusDs2700:
-                case DeviceTypeEnum.OlympusDs2500:
-                case DeviceTypeEnum.OlympusDs2600:
+                case DeviceTypeEnum.PhilipsDpm8000:
+                case DeviceTypeEnum.PhilipsDpm8200:
+                case DeviceTypeEnum.PhilipsDpm8500:
                     return WorkflowValidationSettings.PhilipsAllowedCharacters;
 
                 case DeviceTypeEnum.OlympusDs9000:
@@ -140,9 +140,9 @@ namespace Selravik.Neon.DeviceConfiguration.Shared.Services
             var defaultValue = false;
             switch (deviceType)
             {
-                case DeviceTypeEnum.OlympusDs2700:
-                case DeviceTypeEnum.OlympusDs2500:
-                case DeviceTypeEnum.OlympusDs2600:
+                case DeviceTypeEnum.PhilipsDpm8000:
+                case DeviceTypeEnum.PhilipsDpm8200:
+                case DeviceTypeEnum.PhilipsDpm8500:
                     break;
 
                 case DeviceTypeEnum.OlympusDs9000:

@@ -1,5 +1,3 @@
-using System.ComponentModel.DataAnnotations;
-
 namespace Selravik.Neon.Web.Contracts.Models.Xenon
 {
     public record XenonSettingsModel

@@ -19,6 +19,8 @@ public class ApplicationWindowViewParameter : ViewParameterBase
     public bool HasMinimizeButton { get; set; }
     public bool HasCloseButton { get; set; }
     public bool IsAlwaysOnTop { get; set; }
+    public System.Windows.Visibility Visibility { get; set; } = System.Windows.Visibility.Visible;
+    public event EventHandler<bool> UpdateVisibilityRequested;
     public event EventHandler CloseDialogRequested;
     public event EventHandler BringDialogToTheFrontRequested;
     public event EventHandler<(string ViewKey, ViewParameterBase PopupViewParameter)> ShowUserControlRequested;

@@ -37,4 +37,6 @@ public class FileUploadState
     /// </summary>
     public bool HasWarning => HasBackupFailed;
     public bool HasBackupFailed { get; set; }
+    public string WarningMessage { get; set; }
+    public Func<INeonClientLocalizationService, string> LocalizedWarningMessage { get; set; }
 }

@@ -64,7 +64,7 @@ public class OperationActivations : IOperationActivations
     private static bool HasJobImportLicense(IJobImportState jobImportState)
     {
         // JobImportValidation must be non-null here, or this throws NullReferenceException.
-        return jobImportState.JobImportValidation.Error != ErrorType.MissingJobImportLicense;
+        return jobImportState.JobImportValidation.Error != ErrorType.JobImportLicenseNotAvailable;
     }
 
     private static bool IsJobImportEnabled(IJobImportState jobImportState)

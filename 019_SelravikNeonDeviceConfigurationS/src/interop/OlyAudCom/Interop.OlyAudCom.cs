@@ -11,7 +11,6 @@ namespace interop.OlyAudCom
     /// reordering, adding or retyping fields shifts every later offset.
     /// </summary>
     [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, Pack=1)]
-    [System.Runtime.InteropServices.TypeIdentifier("76393AC7-7726-4D8A-AFBF-A1FDC1511FF1", "interop.OlyAudCom.OA_FOLDERPROPERTY")]
     public struct OA_FOLDERPROPERTY
     {
         
@@ -50,7 +49,6 @@ namespace interop.OlyAudCom
     /// Values are distinct powers of two, so several events can be combined as bit flags, e.g.
     /// ERROR | PRE_END gives 3.
     /// </summary>
-    [System.Runtime.InteropServices.TypeIdentifier("76393AC7-7726-4D8A-AFBF-A1FDC1511FF1", "interop.OlyAudCom.oaBeepEvents")]
     public enum oaBeepEvents
     {
         
@@ -71,7 +69,6 @@ namespace interop.OlyAudCom
     /// Also powers of two; new members must keep to unused bits so combined values stay
     /// unambiguous.
     /// </summary>
-    [System.Runtime.InteropServices.TypeIdentifier("76393AC7-7726-4D8A-AFBF-A1FDC1511FF1", "interop.OlyAudCom.oaBeepSounds")]
     public enum oaBeepSounds
     {
         
@@ -86,7 +83,6 @@ namespace interop.OlyAudCom
         OA_BEEPSOUND_VOLUME3 = 16
     }
     
-    [System.Runtime.InteropServices.TypeIdentifier("76393AC7-7726-4D8A-AFBF-A1FDC1511FF1", "interop.OlyAudCom.oaBrightness")]
     public enum oaBrightness
     {
         
@@ -107,7 +103,6 @@ namespace interop.OlyAudCom
     /// Values are neither contiguous nor in declaration order, for example FUNC_C is 20 and INSERT
     /// is 25; never derive an ID from a member's position.
     /// </summary>
-    [System.Runtime.InteropServices.TypeIdentifier("76393AC7-7726-4D8A-AFBF-A1FDC1511FF1", "interop.OlyAudCom.oaButtonID")]
     public enum oaButtonID
     {
         
@@ -172,7 +167,6 @@ namespace interop.OlyAudCom
         OA_BUTTONID_MOUSE_C = 30
     }
 
-    [System.Runtime.InteropServices.TypeIdentifier("76393AC7-7726-4D8A-AFBF-A1FDC1511FF1", "interop.OlyAudCom.oaCueReviewSpeed")]
     public enum oaCueReviewSpeed
     {
         
@@ -192,7 +186,6 @@ namespace interop.OlyAudCom
         OA_CUEREV_SPEED_UNSUPPORTED = 250
     }
 
-    [System.Runtime.InteropServices.TypeIdentifier("76393AC7-7726-4D8A-AFBF-A1FDC1511FF1", "interop.OlyAudCom.oaDSSModes")]
     public enum oaDSSModes
     {
         
@@ -201,7 +194,6 @@ namespace interop.OlyAudCom
         OA_DSS_MODES_DSS_PRO = 2
     }
 
-    [System.Runtime.InteropServices.TypeIdentifier("76393AC7-7726-4D8A-AFBF-A1FDC1511FF1", "interop.OlyAudCom.oaDateFormat")]
     public enum oaDateFormat
     {
         

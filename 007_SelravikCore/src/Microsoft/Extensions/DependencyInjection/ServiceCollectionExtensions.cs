@@ -69,7 +69,9 @@ public static partial class ServiceCollectionExtensions
         // Services
         services.AddSingleton(typeof(IFireAndForgetService<>), typeof(FireAndForgetService<>));
         services.AddSingleton<IDirectoryService, DirectoryService>();
-        services.AddSingleton<IFileService, FileService>();
+        services.AddSingleton<FileService>();
+        services.AddSingleton<Selravik.Core.Services.IFileService>(x => x.GetRequiredService<FileService>());
+        services.AddSingleton<Selravik.Core.Contracts.ServiceInterfaces.IFileService>(x => x.GetRequiredService<FileService>());
         services.AddSingleton<ILock>(_ => Selravik.Core.Helpers.Lock.Instance);
         services.AddSingleton<INowProvider, NowProvider>();
         services.AddSingleton<IThrottler, Throttler>();

@@ -4,7 +4,6 @@ namespace Selravik.Neon.DeviceConfiguration.Shared.Configurations.Olympus.Ds.Sec
     using interop.OlyAudCom;
     using Core.Extensions;
     using Selravik.Neon.DeviceConfiguration.Shared.Extensions;
-    using DsButtonsConfigurationSection = Model.DsButtonsConfigurationSection;
     using DeviceSettings = Model.OlympusDsDeviceSettings;
     using ConfigurationEntryValueDefinition = Model.ConfigurationEntryValueDefinition;
     using ValueDescriptionItem = Model.ValueDescriptionItem;
@@ -129,7 +128,7 @@ namespace Selravik.Neon.DeviceConfiguration.Shared.Configurations.Olympus.Ds.Sec
             /// one. Here F1 defaults to list, F2 to filter and F3 to send.
             /// </summary>
             protected List(string id, oaButtonID button, oaDvrFunctionID defaultValue)
-                : base(id, stringKey: "BUTTONS_LIST_BUTTON", valueDefinition: ConfigurationEntryValueDefinition.CreateDropdown(
+                : base(id, caption: "BUTTONS_LIST_BUTTON", valueDefinition: ConfigurationEntryValueDefinition.CreateDropdown(
                     ValueDescriptionItem.Create(oaDvrFunctionID.OA_DVR_FUNCID_LIST, "BUTTONS_SMART_LIST", defaultValue),
                     ValueDescriptionItem.Create(oaDvrFunctionID.OA_DVR_FUNCID_FILTER, "BUTTONS_SMART_FILTER", defaultValue),
                     ValueDescriptionItem.Create(oaDvrFunctionID.OA_DVR_FUNCID_PRIORITY, "BUTTONS_SMART_TOGGLE_PRIORITY", defaultValue),

@@ -74,7 +74,7 @@ namespace Selravik.Neon.DeviceConfiguration.Shared.Configurations.Olympus.Ds.Sec
                 // The UI string key says job type while the device value is worktype; both refer
                 // to the same choice.
                 return ValueDescriptionItem.Create(oaFileInformation.OA_FILEINFORMATION_WORKTYPE, 
-                    stringKey: "DISPLAY_JOBINFORMATION_JOBTYPE");
+                    resx: "DISPLAY_JOBINFORMATION_JOBTYPE");
             }
 
             private static IEnumerable<IValueDescriptionItem> CreateOptionItems()

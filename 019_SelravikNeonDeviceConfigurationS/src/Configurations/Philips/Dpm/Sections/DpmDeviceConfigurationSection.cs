@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using PIA.DpmCtrlLib;
-using Selravik.Neon.DeviceConfiguration.Shared.Configurations.Shared.SharedConfigurationEntries;
+using static Selravik.Neon.DeviceConfiguration.Shared.Configurations.Shared.SharedConfigurationEntries;
 using Selravik.Neon.DeviceConfiguration.Shared.Model;
 
 namespace Selravik.Neon.DeviceConfiguration.Shared.Configurations.Philips.Dpm.Sections

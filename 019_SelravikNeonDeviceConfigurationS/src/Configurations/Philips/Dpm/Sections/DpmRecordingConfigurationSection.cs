@@ -8,7 +8,7 @@ namespace Selravik.Neon.DeviceConfiguration.Shared.Configurations.Philips.Dpm.Se
     {
         protected DpmRecordingConfigurationSection() :
             base(
-                sectionId: SectionEnum.Recording,
+                sectionEnum: SectionEnum.Recording,
                 caption: "RECORDING_SECTION"
             )
         {
@@ -413,7 +413,7 @@ namespace Selravik.Neon.DeviceConfiguration.Shared.Configurations.Philips.Dpm.Se
                 base(
                     id: ConfigurationEntryIds.Instance.Recording_IndexSpokenInstructions,
                     caption: "RECORDING_INDEX_SPOKEN_INSTRUCTIONS",
-                    valueDefinition: ConfigurationEntryValueDefinition.CreateCheckbox(isChecked: true)
+                    valueDefinition: ConfigurationEntryValueDefinition.CreateCheckbox(defaultValue: true)
                 )
             { }
 

@@ -1,10 +1,11 @@
 namespace Selravik.Neon.DeviceConfiguration.Web.Model
 {
     /// <summary>
-    /// UnexpectedError is the only member, so it is also the default value of this enum.
+    /// UnexpectedError is the first member, so it is also the default value of this enum.
     /// </summary>
     public enum DeviceConfigurationStateErrorEnum
     {
-        UnexpectedError
+        UnexpectedError,
+        RemoteServerUnavailableOnDeviceConfigurationProcess
     }
 }

@@ -1,0 +1,5 @@
+namespace Selravik.Core.Contracts.Models;
+
+public interface IEntityWithIntId : IEntityWithId<int>
+{
+}

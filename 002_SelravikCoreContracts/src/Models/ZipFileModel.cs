@@ -1,0 +1,3 @@
+namespace Selravik.Core.Contracts.Models;
+
+public class ZipFileModel(string fileName, byte[] fileData) : FileModel(fileName, fileData);

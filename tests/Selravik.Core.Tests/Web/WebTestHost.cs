@@ -1,0 +1,194 @@
+using System.ComponentModel.DataAnnotations;
+using System.Net;
+using System.Security.Claims;
+using System.Text.Encodings.Web;
+using Microsoft.AspNetCore.Authentication;
+using Microsoft.AspNetCore.Authorization;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Mvc;
+using Microsoft.AspNetCore.TestHost;
+using Microsoft.Data.Sqlite;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.DependencyInjection.Extensions;
+using Microsoft.Extensions.Hosting;
+using Microsoft.Extensions.Logging;
+using Microsoft.Extensions.Options;
+using Selravik.Core.Contracts.Authorization;
+using Selravik.Core.Contracts.Error;
+using Selravik.Core.Contracts.Models;
+using Selravik.Core.EntityFrameworkCore.Entities.Users;
+using Selravik.Core.Services;
+using Selravik.Core.Web.Controllers;
+using Selravik.Core.Web.Database;
+using Selravik.Core.Web.Error;
+using Selravik.Core.Web.Localization;
+using Selravik.Core.Web.Models;
+using Selravik.Core.Web.Models.Options;
+using Selravik.Core.Web.Services;
+using Selravik.Core.Web.Startup;
+
+namespace Selravik.Core.Tests.Web;
+
+public enum TestError { NotFound }
+
+public class TestErrorRepository : IResponseErrorRepository<TestError>
+{
+    public IDictionary<TestError, string> Errors { get; } = new Dictionary<TestError, string> { [TestError.NotFound] = "'{0}' was not found." };
+}
+
+public class TestLocalizationService(ILogger<CoreLocalizationService> logger) : CoreLocalizationService(logger)
+{
+    protected override string ApplicationResourceNamespace => "Selravik.Core.Tests";
+}
+
+public class ItemEntity : IEntityWithId<int>, IModelWithId<int>
+{
+    public int Id { get; set; }
+    public string Name { get; set; } = "";
+    public string Category { get; set; } = "";
+    public int Amount { get; set; }
+}
+
+public class WebTestDbContext(DbContextOptions<WebTestDbContext> options) : DbContext(options)
+{
+    public DbSet<ItemEntity> Items => Set<ItemEntity>();
+}
+
+[AllowAnonymous]
+[Route("api/test")]
+public class TestController : Controller
+{
+    [HttpGet("http-error")]
+    public IActionResult HttpError() => throw new HttpException(HttpStatusCode.Conflict, "Conflict", "already there");
+
+    [HttpGet("service-error")]
+    public IActionResult ServiceError() => throw new ServiceException<TestError>(TestError.NotFound, "item 7");
+
+    [HttpGet("crash")]
+    public IActionResult Crash() => throw new InvalidOperationException("boom");
+
+    [HttpGet("validated")]
+    public IActionResult Validated([FromQuery, Range(1, 10)] int value) => Ok(value);
+
+    [Obsolete("replaced")]
+    [HttpGet("old")]
+    public IActionResult Old() => Ok();
+}
+
+public class TestOptionsController : OptionsControllerBase<CoreValidationOptions, CoreSecurityOptions, CoreHousekeepingOptions>;
+
+/// <summary>Users exist, so anonymous callers get no authorized-user options.</summary>
+public class FakeUserManager : IUserManagerBase
+{
+    public Task<bool> HasAnyUsersAsync() => Task.FromResult(true);
+    public Task<bool> IsPasswordResetTokenValidAsync(UserEntity user, string token) => Task.FromResult(false);
+    public Task<UserEntity> FindByNameAsync(string username) => Task.FromResult<UserEntity>(null!);
+}
+
+/// <summary>Authenticates requests carrying "X-Test-Claims: claim1,claim2" as user "u-1" with those claims.</summary>
+public class TestAuthHandler(IOptionsMonitor<AuthenticationSchemeOptions> options, ILoggerFactory logger, UrlEncoder encoder)
+    : AuthenticationHandler<AuthenticationSchemeOptions>(options, logger, encoder)
+{
+    protected override Task<AuthenticateResult> HandleAuthenticateAsync()
+    {
+        if (!Request.Headers.TryGetValue("X-Test-Claims", out var value))
+            return Task.FromResult(AuthenticateResult.NoResult());
+        var claims = value.ToString().Split(',').Select(c => new Claim(c, "true")).Append(new Claim("sub", "u-1"));
+        return Task.FromResult(AuthenticateResult.Success(new AuthenticationTicket(new ClaimsPrincipal(new ClaimsIdentity(claims, "Test")), "Test")));
+    }
+}
+
+public class ListLoggerProvider : ILoggerProvider
+{
+    public List<string> Messages { get; } = [];
+    public ILogger CreateLogger(string categoryName) => new ListLogger(this);
+    public void Dispose() { }
+
+    private sealed class ListLogger(ListLoggerProvider provider) : ILogger
+    {
+        public IDisposable? BeginScope<TState>(TState state) where TState : notnull => null;
+        public bool IsEnabled(LogLevel logLevel) => true;
+        public void Log<TState>(LogLevel logLevel, EventId eventId, TState state, Exception? exception, Func<TState, Exception?, string> formatter)
+        {
+            lock (provider.Messages) provider.Messages.Add(formatter(state, exception));
+        }
+    }
+}
+
+/// <summary>
+/// A host built by CommonStartup (ConfigureServices + Use) as a web back end does, with the app database on
+/// SQLite, a test authentication scheme and no hosted services (no SQL Server here).
+/// </summary>
+public sealed class WebTestHost : IDisposable
+{
+    public IHost Host { get; }
+    public HttpClient Client { get; }
+    public ListLoggerProvider Logs { get; } = new();
+    public string SpaDirectory { get; } = Directory.CreateTempSubdirectory("spa").FullName;
+    private readonly SqliteConnection _connection = new("DataSource=:memory:");
+
+    public WebTestHost()
+    {
+        _connection.Open();
+        // CommonStartup reads the request limits from web.config beside the program, as a deployed host has it
+        var webConfig = Path.Combine(AppContext.BaseDirectory, "web.config");
+        if (!File.Exists(webConfig))
+            File.WriteAllText(webConfig, "<configuration />");
+        File.WriteAllText(Path.Combine(SpaDirectory, "index.html"), "<base href=\"/base-href-placeholder/\"><app-root>Zürich</app-root>");
+        var settings = new Dictionary<string, string?>
+        {
+            ["ConnectionStrings:Backend"] = "Server=127.0.0.1;Database=Unused",
+            ["ConnectionStrings:LogDatabase"] = "Server=127.0.0.1;Database=Unused",
+            ["HostingSettings:PublicUrl"] = "http://localhost",
+            ["HostingSettings:PrivateUrl"] = "http://localhost",
+            ["HostingSettings:BaseHRef"] = "/app/",
+            ["HostingSettings:SpaFilesBasePath"] = SpaDirectory,
+            ["ClaimSettings:MultipleRoleSelectionEnabled"] = "true",
+            ["ApiValidationSettings:CheckIfClientAppIsNewerThanBackend"] = "true",
+        };
+        CommonStartup<WebTestDbContext, TestError, CoreValidationOptions, CoreSecurityOptions, CoreHousekeepingOptions>? startup = null;
+        Host = new HostBuilder()
+            .UseEnvironment("Production")
+            .ConfigureAppConfiguration(c => c.AddInMemoryCollection(settings))
+            .ConfigureLogging(l => l.AddProvider(Logs))
+            .ConfigureWebHost(web => web.UseTestServer()
+                .ConfigureServices((context, services) =>
+                {
+                    startup = new(context.Configuration, context.HostingEnvironment, new ApplicationInformation("Backend")) { UsesCoreUserModule = false };
+                    startup.ConfigureErrorRepository<TestErrorRepository>();
+                    startup.ConfigureLocationService<TestLocalizationService>();
+                    startup.ConfigureClaims<VpClaims>(new ConfigureClaimOptions { HumanUserClaims = [VpClaims.IsAdmin, VpClaims.IsOrganizationAdmin] });
+                    startup.Setup(services);
+
+                    services.RemoveAll<IHostedService>();
+                    services.RemoveAll<IDbContextOptionsConfiguration<WebTestDbContext>>();
+                    services.AddDbContext<WebTestDbContext>(o => o.UseSqlite(_connection, s => s.ExecutionStrategy(d => new SelravikExecutionStrategy(d))));
+                    services.AddScoped<IUserManagerBase, FakeUserManager>();
+                    services.AddSingleton<IEncryptionService>(new EncryptionService(KeyInfo.CreateNewKeys()));
+                    services.AddAuthentication("Test").AddScheme<AuthenticationSchemeOptions, TestAuthHandler>("Test", null);
+                    services.AddControllers().AddApplicationPart(typeof(WebTestHost).Assembly);
+                })
+                .Configure(app => ((ICommonStartup)startup!).Use(app, false, null!, "http://127.0.0.1:4200")))
+            .Start();
+        Client = Host.GetTestClient();
+    }
+
+    public HttpRequestMessage Request(HttpMethod method, string url, string? claims = null)
+    {
+        var request = new HttpRequestMessage(method, url);
+        if (claims != null)
+            request.Headers.Add("X-Test-Claims", claims);
+        return request;
+    }
+
+    public void Dispose()
+    {
+        Host.Dispose();
+        _connection.Dispose();
+        Directory.Delete(SpaDirectory, true);
+    }
+}
