@@ -13,6 +13,7 @@ using Xunit;
 
 namespace Selravik.Core.Tests.Data;
 
+[Collection("Hangfire global state")]
 public class TaskSchedulerTests : IDisposable
 {
     private readonly InMemoryStorage _storage = new();

@@ -188,6 +188,8 @@ public sealed class WebTestHost : IDisposable
     public void Dispose()
     {
         Host.Dispose();
+        // the host set Hangfire's global log provider on its logger factory, which is gone now
+        Hangfire.Logging.LogProvider.SetCurrentLogProvider(null);
         _connection.Dispose();
         Directory.Delete(SpaDirectory, true);
     }
