@@ -1,10 +1,9 @@
-using System.Globalization;
 using Microsoft.EntityFrameworkCore;
 
 namespace Selravik.Core.EntityFrameworkCore;
 
 /// <summary>
-/// Builds SQL fragments that cannot be passed as parameters (table names, key lists).
+/// Builds the SQL fragments of raw queries: table names, and the parameter placeholders of key lists.
 /// </summary>
 public static class SqlHelper
 {
@@ -20,20 +19,12 @@ public static class SqlHelper
     }
 
     /// <summary>
-    /// Key list for an IN clause, e.g. "(1,2,3)"; non-numeric keys become string literals, an empty list gives "(NULL)".
+    /// Parameter list for an IN clause, e.g. "({0},{1},{2})": the keys themselves go to the raw-SQL call as its
+    /// parameters, in the same order; an empty list gives "(NULL)".
     /// </summary>
     public static string Sanitize<TKey>(DbContext dbContext, TKey[] keys)
     {
-        if (keys.Length == 0)
-        {
-            return "(NULL)";
-        }
-
-        return "(" + string.Join(",", keys.Select(key => key switch
-        {
-            int or long or short or byte or decimal => Convert.ToString(key, CultureInfo.InvariantCulture),
-            _ => "N'" + Convert.ToString(key, CultureInfo.InvariantCulture)!.Replace("'", "''") + "'"
-        })) + ")";
+        return keys.Length == 0 ? "(NULL)" : "(" + string.Join(",", keys.Select((_, index) => "{" + index + "}")) + ")";
     }
 
     private static string Quote(string name) => "[" + name.Replace("]", "]]") + "]";

@@ -3,6 +3,7 @@ using Microsoft.Extensions.Logging;
 using Selravik.Core.Contracts.Authorization;
 using Selravik.Core.Services;
 using Selravik.Core.EntityFrameworkCore.Database;
+using Selravik.Core.EntityFrameworkCore.Entities;
 using Selravik.Core.Web.Error;
 using Selravik.Core.Web.Localization;
 using Selravik.Core.Web.Models;
@@ -36,7 +37,11 @@ public class Startup
     public void Configure(IApplicationBuilder app) => ((ICommonStartup)_commonStartup).Use(app, false, null!, "http://127.0.0.1:4200");
 }
 
-public class ExampleDbContext(DbContextOptions<ExampleDbContext> options) : DbContextWithIdentity(options);
+public class ExampleDbContext(DbContextOptions<ExampleDbContext> options) : DbContextWithIdentity(options)
+{
+    // the OpenIddict signing keys that the startup step generates and loads
+    public DbSet<OpenIddictKeysEntity> OpenIddictKeys => Set<OpenIddictKeysEntity>();
+}
 
 public enum ExampleError
 {

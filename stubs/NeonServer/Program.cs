@@ -83,7 +83,6 @@ public class StoredDevice
     public DeviceConfigurationPendingUpdate? PendingUpdate { get; set; }
     public DeviceConfigurationValue[] Values { get; set; } = [];
     public DeviceConfigurationWorkflow[] Workflows { get; set; } = [];
-    public List<DeviceConfigurationUpdateState> FinishedUpdates { get; } = new();
 }
 
 public class NeonStore(NeonServerOptions options)
@@ -223,7 +222,6 @@ public class NeonStore(NeonServerOptions options)
     /// <summary>A successful update ends the pending one; a failed one stays pending.</summary>
     public IResult FinishDeviceUpdate(int deviceId, DeviceConfigurationUpdateState updateState) => WithDevice(deviceId, device =>
     {
-        device.FinishedUpdates.Add(updateState);
         if (updateState == DeviceConfigurationUpdateState.Success)
         {
             device.PendingUpdate = null;

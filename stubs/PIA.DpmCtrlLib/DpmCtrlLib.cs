@@ -293,8 +293,6 @@ namespace PIA.DpmCtrlLib
         public string MACAddress { get; }
         public string FirmwareVersion { get; set; }
         public string DriveLetter { get; }
-        public DateTime DeviceTime { get; private set; } = DateTime.Now;
-        public int FormatCount { get; private set; }
 
         public IDPMDeviceSettings DeviceSettings
         {
@@ -317,14 +315,14 @@ namespace PIA.DpmCtrlLib
             }
         }
 
-        public void SynchronizeDateTime() => DeviceTime = DateTime.Now;
+        /// <summary>The simulated device keeps no clock of its own.</summary>
+        public void SynchronizeDateTime() { }
 
         /// <summary>Removes every audio file and every file on the drive.</summary>
         public void FormatCard()
         {
             lock (_files) _files.Clear();
             foreach (var file in Directory.GetFiles(DriveLetter)) File.Delete(file);
-            FormatCount++;
         }
 
         public void ResetToFactoryDefaults() { lock (_files) _settings = new DPMDeviceSettings(FirmwareVersion); }

@@ -14,7 +14,7 @@ public static class Throttler
         => new(func, wait, leading, trailing);
 }
 
-public sealed class RateLimitedFunc<T1, TResult> : IDisposable
+public sealed class RateLimitedFunc<T1, TResult>
 {
     private readonly Func<T1, TResult> _func;
     private readonly TimeSpan _wait;
@@ -76,16 +76,6 @@ public sealed class RateLimitedFunc<T1, TResult> : IDisposable
                 _window?.Dispose();
                 _window = null;
             }
-        }
-    }
-
-    public void Dispose()
-    {
-        lock (_gate)
-        {
-            _window?.Dispose();
-            _window = null;
-            _hasPending = false;
         }
     }
 }

@@ -29,8 +29,6 @@ public partial class CommonStartup<TDbContext, TErrorType, TValidationOptions, T
 
     public void Setup(IServiceCollection services) => ConfigureServices(services);
 
-    private static bool HasIdentity => typeof(DbContextWithIdentity).IsAssignableFrom(typeof(TDbContext));
-
     private void AddDataProtectionEntityFramework()
     {
         // optional: only a TDbContext that holds the DataProtectionKeys table keeps the keys
@@ -45,10 +43,6 @@ public partial class CommonStartup<TDbContext, TErrorType, TValidationOptions, T
 
     private void AddOpenIddict()
     {
-        // the OpenIddict stores need the application/authorization/token tables of DbContextWithIdentity
-        if (!HasIdentity)
-            return;
-
         var hostingOptions = GetConfiguration<HostingOptions>("HostingSettings");
         var requireHttps = Uri.TryCreate(hostingOptions.PublicUrl, UriKind.Absolute, out var publicUri) && publicUri.Scheme == Uri.UriSchemeHttps;
 
@@ -76,7 +70,7 @@ public partial class CommonStartup<TDbContext, TErrorType, TValidationOptions, T
         _services.AddLogCleanupServicesWithoutSettingsServices<LogCleanupSettingsProvider>(_configuration.GetSection("LogCleanupOptions"));
         _services.Configure<LogCleanupSettingsModel>(_configuration.GetSection("LogCleanupSettings"));
 
-        if (HasIdentity && !UsesCoreUserModule)
+        if (!UsesCoreUserModule)
         {
             _services.AddIdentityCore<UserEntity>()
                 .AddRoles<IdentityRole>()
@@ -88,10 +82,7 @@ public partial class CommonStartup<TDbContext, TErrorType, TValidationOptions, T
 
         // Registered before the Hangfire server, so the database is migrated before it starts polling.
         _services.ConfigurePrioritizedStartup(OnApplicationStartedAsync);
-        if (HasIdentity)
-        {
-            _services.ConfigurePrioritizedStartup(LoadOpenIddictKeysAsync);
-        }
+        _services.ConfigurePrioritizedStartup(LoadOpenIddictKeysAsync);
     }
 
     private async Task LoadOpenIddictKeysAsync(IServiceProvider serviceProvider, CancellationToken _)

@@ -9,7 +9,7 @@ namespace Selravik.Neon.Client.Configuration.Services
 {
     /// <summary>
     /// Edits the appSettings section of the client .exe.config and merges an optional backup file
-    /// from the same directory.
+    /// from the same directory, or from BackupFileName where it is set.
     /// </summary>
     public class ConfigurationFileService : IConfigurationFileService
     {

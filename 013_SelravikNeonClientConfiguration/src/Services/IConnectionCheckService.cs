@@ -6,6 +6,7 @@ namespace Selravik.Neon.Client.Configuration.Services
     public interface IConnectionCheckService
     {
         /// <summary>
+        /// The tuple pairs the reachability outcome with a message for the user.
         /// Failures during the request come back as false with a message rather than as an
         /// exception.
         /// </summary>

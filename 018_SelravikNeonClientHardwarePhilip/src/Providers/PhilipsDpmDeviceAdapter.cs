@@ -671,10 +671,7 @@ namespace Selravik.Neon.Client.Hardware.Philips.Providers
 
         private static void CreateDirectoryIfNotExists(string path)
         {
-            if (!Directory.Exists(path))
-            {
-                Directory.CreateDirectory(path);
-            }
+            Directory.CreateDirectory(path);
         }
 
         private static string GetDateAndTimeCombinedAsString(string date, string time)

@@ -18,7 +18,7 @@ namespace Selravik.Neon.DeviceConfiguration.Shared.Services
         internal const string OlympusAllowedOptionalItemCharacters = "abcdefghijklmnopqrstuvwxyz0123456789_- ,";
 
         /// <summary>
-        /// Item limits per model: 40 for either keyword type on the DPM8000/8200/8500 family, 10
+        /// Item limits per model: 40 for every keyword type on the DPM8000/8200/8500 family, 10
         /// authors or 20 job types on the DS9000/9500/9100 family.
         /// </summary>
         public int GetMaximumItemsCount(DeviceTypeEnum deviceType, KeywordType keywordType)

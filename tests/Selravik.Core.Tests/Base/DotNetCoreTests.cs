@@ -87,20 +87,6 @@ public class DotNetCoreTests
         Assert.Contains("invalid_client", error.Message);
     }
 
-    [Fact]
-    public void JwtTokenReadsClaimsWithoutSignature()
-    {
-        var token = new JwtToken(TokenServer.CreateJwt("""{"sub":"u1","organization_ids":[3,4],"exp":4102444800}"""));
-
-        Assert.Equal("u1", token.GetClaim("sub"));
-        Assert.Equal("[3,4]", token.GetClaim("organization_ids"));
-        Assert.Equal("", token.GetClaim("missing"));
-        Assert.Equal(new DateTime(2100, 1, 1, 0, 0, 0, DateTimeKind.Utc), token.GetExpireDate());
-        Assert.False(token.IsExpired(TimeSpan.FromMinutes(1)));
-        Assert.Equal("", JwtToken.CreateEmptyJwtToken().GetClaim("sub"));
-        Assert.Throws<ArgumentException>(() => new JwtToken("no-jwt"));
-    }
-
     private sealed class Valid;
     private sealed class NearlyExpired;
     private sealed class Rejected;

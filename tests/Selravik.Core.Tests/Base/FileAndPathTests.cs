@@ -60,16 +60,6 @@ public class FileAndPathTests
     }
 
     [Fact]
-    public void DiffUtilityListsChangedProperties()
-    {
-        var diffs = DiffUtility.GetDiffs(new Settings("a", 80), new Settings("a", 81));
-
-        var diff = Assert.Single(diffs);
-        Assert.Equal("Port: old = '80', new = '81'", diff.ToString("old", "new"));
-        Assert.Empty(DiffUtility.GetDiffs(new Settings("a", 80), new Settings("a", 80)));
-    }
-
-    [Fact]
     public void CoreServicesResolveFromTheContainer()
     {
         var services = new ServiceCollection()

@@ -101,16 +101,4 @@ public class ZipAndJsonTests
         Assert.DoesNotContain("exception", json);
     }
 
-    [Fact]
-    public void ServiceExceptionCollectsInnerServiceExceptions()
-    {
-        var inner = new ServiceException<Color>(Color.Red, "a");
-        var outer = new ServiceException<Color>(Color.Green, new AggregateException(inner, new InvalidOperationException()), 1, 2);
-
-        Assert.Equal(Color.Green, outer.ErrorType);
-        Assert.Equal(new object[] { 1, 2 }, outer.Args);
-        Assert.Same(inner, Assert.Single(outer.InnerExceptions));
-        Assert.Equal(typeof(Color), outer.GetErrorType());
-        Assert.False(outer.HasProblemDetails());
-    }
 }

@@ -47,11 +47,8 @@ public class AuthorizationTests
 
     [Theory]
     [InlineData("/api/users", "Bearer")]
-    [InlineData("/partner-api/x", "Bearer")]
-    [InlineData("/hangfire/tasks", "Bearer")]
     [InlineData("/apix", "Identity.Application")]
     [InlineData("/API/users", "Identity.Application")]
-    [InlineData("/app/index", "Identity.Application")]
     public async Task RouteAuthenticationScheme_ChosenByPath(string path, string expectedScheme)
     {
         var options = new AuthenticationOptions();

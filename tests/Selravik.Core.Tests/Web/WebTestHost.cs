@@ -1,5 +1,6 @@
 using System.ComponentModel.DataAnnotations;
 using System.Net;
+using System.Reflection;
 using System.Security.Claims;
 using System.Text.Encodings.Web;
 using Microsoft.AspNetCore.Authentication;
@@ -20,7 +21,10 @@ using Microsoft.Extensions.Options;
 using Selravik.Core.Contracts.Authorization;
 using Selravik.Core.Contracts.Error;
 using Selravik.Core.Contracts.Models;
+using Selravik.Core.EntityFrameworkCore.Database;
+using Selravik.Core.EntityFrameworkCore.Entities;
 using Selravik.Core.EntityFrameworkCore.Entities.Users;
+using Selravik.Core.EntityFrameworkCore.Services.Locks;
 using Selravik.Core.Services;
 using Selravik.Core.Web.Controllers;
 using Selravik.Core.Web.Database;
@@ -53,9 +57,26 @@ public class ItemEntity : IEntityWithId<int>, IModelWithId<int>
     public int Amount { get; set; }
 }
 
-public class WebTestDbContext(DbContextOptions<WebTestDbContext> options) : DbContext(options)
+/// <summary>A host's app database: the Identity and OpenIddict tables CommonStartup relies on, plus the host's own.</summary>
+public class WebTestDbContext(DbContextOptions<WebTestDbContext> options) : DbContextWithIdentity(options)
 {
     public DbSet<ItemEntity> Items => Set<ItemEntity>();
+    public DbSet<OpenIddictKeysEntity> OpenIddictKeys => Set<OpenIddictKeysEntity>();
+
+    protected override void OnModelCreating(ModelBuilder builder)
+    {
+        base.OnModelCreating(builder);
+        // SQL Server's "(max)" column types are no SQLite syntax: those columns take SQLite's TEXT
+        foreach (var property in builder.Model.GetEntityTypes().SelectMany(e => e.GetProperties()).Where(p => p.GetColumnType()?.EndsWith("(max)") == true))
+            property.SetColumnType("TEXT");
+    }
+}
+
+/// <summary>SQLite has no application locks (sp_getapplock); the test host runs as one instance.</summary>
+public class NoDbLock : IDbLock
+{
+    public Task AcquireAsync(DbContext dbContext, params string[] lockNames) => Task.CompletedTask;
+    public Task AcquireAsync(DbContext dbContext, TimeSpan acquisitionTimeOut, params string[] lockNames) => Task.CompletedTask;
 }
 
 [AllowAnonymous]
@@ -148,6 +169,10 @@ public sealed class WebTestHost : IDisposable
             ["HostingSettings:BaseHRef"] = "/app/",
             ["HostingSettings:SpaFilesBasePath"] = SpaDirectory,
             ["ClaimSettings:MultipleRoleSelectionEnabled"] = "true",
+            ["InhouseAuthorizationServerOptions:AuthorizationCodeLifetime"] = "00:05:00",
+            ["InhouseAuthorizationServerOptions:AccessTokenLifetime"] = "01:00:00",
+            ["InhouseAuthorizationServerOptions:IdentityTokenLifetime"] = "00:20:00",
+            ["InhouseAuthorizationServerOptions:RefreshTokenLifetime"] = "14.00:00:00",
             ["ApiValidationSettings:CheckIfClientAppIsNewerThanBackend"] = "true",
         };
         CommonStartup<WebTestDbContext, TestError, CoreValidationOptions, CoreSecurityOptions, CoreHousekeepingOptions>? startup = null;
@@ -169,11 +194,19 @@ public sealed class WebTestHost : IDisposable
                     services.AddDbContext<WebTestDbContext>(o => o.UseSqlite(_connection, s => s.ExecutionStrategy(d => new SelravikExecutionStrategy(d))));
                     services.AddScoped<IUserManagerBase, FakeUserManager>();
                     services.AddSingleton<IEncryptionService>(new EncryptionService(KeyInfo.CreateNewKeys()));
-                    services.AddAuthentication("Test").AddScheme<AuthenticationSchemeOptions, TestAuthHandler>("Test", null);
+                    services.AddScoped<IDbLock, NoDbLock>();
+                    services.AddAuthentication(o => o.DefaultScheme = o.DefaultAuthenticateScheme = o.DefaultChallengeScheme = "Test").AddScheme<AuthenticationSchemeOptions, TestAuthHandler>("Test", null);
                     services.AddControllers().AddApplicationPart(typeof(WebTestHost).Assembly);
                 })
                 .Configure(app => ((ICommonStartup)startup!).Use(app, false, null!, "http://127.0.0.1:4200")))
             .Start();
+        // the startup steps (hosted services) are removed above: create the tables and run the OpenIddict key step by hand
+        using (var scope = Host.Services.CreateScope())
+        {
+            scope.ServiceProvider.GetRequiredService<WebTestDbContext>().Database.EnsureCreated();
+            ((Task)startup!.GetType().GetMethod("LoadOpenIddictKeysAsync", BindingFlags.NonPublic | BindingFlags.Instance)!
+                .Invoke(startup, [scope.ServiceProvider, CancellationToken.None])!).GetAwaiter().GetResult();
+        }
         Client = Host.GetTestClient();
     }
 

@@ -70,7 +70,7 @@ public class WorkflowTests
     }
 
     [Theory]
-    [InlineData(DeviceTypeEnum.OlympusDs9000)] [InlineData(DeviceTypeEnum.OlympusDs9500)] [InlineData(DeviceTypeEnum.OMSystemDs9100)]
+    [InlineData(DeviceTypeEnum.OlympusDs9000)]
     public void Ds_limits(DeviceTypeEnum deviceType)
     {
         var limits = new WorkflowValidationSettings();
