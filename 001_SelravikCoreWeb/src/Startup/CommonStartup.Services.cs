@@ -80,9 +80,13 @@ public partial class CommonStartup<TDbContext, TErrorType, TValidationOptions, T
             _services.TryAddScoped<IUserManagerBase, UserManagerBase>();
         }
 
-        // Registered before the Hangfire server, so the database is migrated before it starts polling.
-        _services.ConfigurePrioritizedStartup(OnApplicationStartedAsync);
-        _services.ConfigurePrioritizedStartup(LoadOpenIddictKeysAsync);
+        // Registered before the Hangfire server, so the database is migrated before it starts polling. One step:
+        // AddHostedService adds PrioritizedStartupService once, so a second step would be dropped; keys after migrations.
+        _services.ConfigurePrioritizedStartup(async (serviceProvider, cancellationToken) =>
+        {
+            await OnApplicationStartedAsync(serviceProvider, cancellationToken);
+            await LoadOpenIddictKeysAsync(serviceProvider, cancellationToken);
+        });
     }
 
     private async Task LoadOpenIddictKeysAsync(IServiceProvider serviceProvider, CancellationToken _)

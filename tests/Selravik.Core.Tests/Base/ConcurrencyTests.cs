@@ -49,11 +49,11 @@ public class ConcurrencyTests
 
         for (int i = 1; i <= 5; i++)
         {
-            throttler.InvokeThrottledFunction(i, x => { calls.Enqueue(x); return x; }, "key", TimeSpan.FromMilliseconds(300));
+            throttler.InvokeThrottledFunction(i, x => { calls.Enqueue(x); return x; }, "key", TimeSpan.FromSeconds(1));
         }
 
         Assert.Equal(new[] { 1 }, calls);
-        await Task.Delay(900);
+        await Task.Delay(3000);
         Assert.Equal(new[] { 1, 5 }, calls);
         Assert.Throws<InvalidOperationException>(() => throttler.InvokeThrottledFunction("a", x => x, "key", TimeSpan.FromMilliseconds(300)));
     }

@@ -15,6 +15,8 @@ using Xunit;
 
 namespace Selravik.Core.Tests.Data;
 
+// the web host's startup step switches the log database wrapper on
+[Collection("Global state")]
 public class LoggingTests : IDisposable
 {
     private readonly DataTestDb _db = new();

@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Selravik.Core.Tests.Data;
 
-[Collection("Hangfire global state")]
+[Collection("Global state")]
 public class TaskSchedulerTests : IDisposable
 {
     private readonly InMemoryStorage _storage = new();

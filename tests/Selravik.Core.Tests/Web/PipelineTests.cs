@@ -16,7 +16,7 @@ using Xunit;
 
 namespace Selravik.Core.Tests.Web;
 
-[Collection("Hangfire global state")]
+[Collection("Global state")]
 public class PipelineTests : IClassFixture<WebTestHost>
 {
     private readonly WebTestHost _host;

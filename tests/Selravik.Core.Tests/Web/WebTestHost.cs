@@ -1,10 +1,10 @@
 using System.ComponentModel.DataAnnotations;
 using System.Net;
-using System.Reflection;
 using System.Security.Claims;
 using System.Text.Encodings.Web;
 using Microsoft.AspNetCore.Authentication;
 using Microsoft.AspNetCore.Authorization;
+using Hangfire;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Mvc;
@@ -25,6 +25,7 @@ using Selravik.Core.EntityFrameworkCore.Database;
 using Selravik.Core.EntityFrameworkCore.Entities;
 using Selravik.Core.EntityFrameworkCore.Entities.Users;
 using Selravik.Core.EntityFrameworkCore.Services.Locks;
+using Selravik.Core.Logging.Database;
 using Selravik.Core.Services;
 using Selravik.Core.Web.Controllers;
 using Selravik.Core.Web.Database;
@@ -141,8 +142,8 @@ public class ListLoggerProvider : ILoggerProvider
 }
 
 /// <summary>
-/// A host built by CommonStartup (ConfigureServices + Use) as a web back end does, with the app database on
-/// SQLite, a test authentication scheme and no hosted services (no SQL Server here).
+/// A host built by CommonStartup (ConfigureServices + Use) as a web back end does and started through its startup
+/// step, with the databases on SQLite, a test authentication scheme and no Hangfire server (no SQL Server here).
 /// </summary>
 public sealed class WebTestHost : IDisposable
 {
@@ -187,11 +188,18 @@ public sealed class WebTestHost : IDisposable
                     startup.ConfigureErrorRepository<TestErrorRepository>();
                     startup.ConfigureLocationService<TestLocalizationService>();
                     startup.ConfigureClaims<VpClaims>(new ConfigureClaimOptions { HumanUserClaims = [VpClaims.IsAdmin, VpClaims.IsOrganizationAdmin] });
+                    // the program's startup step runs; SQLite contexts are skipped by the migrations, so it creates the tables here
+                    startup.AfterDbMigrationAction = serviceProvider => serviceProvider.GetRequiredService<WebTestDbContext>().Database.EnsureCreatedAsync();
                     startup.Setup(services);
 
-                    services.RemoveAll<IHostedService>();
+                    // Hangfire's server polls SQL Server; the three contexts go to SQLite
+                    services.Remove(services.Single(d => d.ServiceType == typeof(IHostedService) && d.ImplementationFactory?.GetType().GenericTypeArguments[1] == typeof(BackgroundJobServerHostedService)));
                     services.RemoveAll<IDbContextOptionsConfiguration<WebTestDbContext>>();
+                    services.RemoveAll<IDbContextOptionsConfiguration<LogDbContext>>();
+                    services.RemoveAll<IDbContextOptionsConfiguration<TaskDbContext>>();
                     services.AddDbContext<WebTestDbContext>(o => o.UseSqlite(_connection, s => s.ExecutionStrategy(d => new SelravikExecutionStrategy(d))));
+                    services.AddDbContext<LogDbContext>(o => o.UseSqlite(_connection));
+                    services.AddDbContext<TaskDbContext>(o => o.UseSqlite(_connection));
                     services.AddScoped<IUserManagerBase, FakeUserManager>();
                     services.AddSingleton<IEncryptionService>(new EncryptionService(KeyInfo.CreateNewKeys()));
                     services.AddScoped<IDbLock, NoDbLock>();
@@ -200,13 +208,6 @@ public sealed class WebTestHost : IDisposable
                 })
                 .Configure(app => ((ICommonStartup)startup!).Use(app, false, null!, "http://127.0.0.1:4200")))
             .Start();
-        // the startup steps (hosted services) are removed above: create the tables and run the OpenIddict key step by hand
-        using (var scope = Host.Services.CreateScope())
-        {
-            scope.ServiceProvider.GetRequiredService<WebTestDbContext>().Database.EnsureCreated();
-            ((Task)startup!.GetType().GetMethod("LoadOpenIddictKeysAsync", BindingFlags.NonPublic | BindingFlags.Instance)!
-                .Invoke(startup, [scope.ServiceProvider, CancellationToken.None])!).GetAwaiter().GetResult();
-        }
         Client = Host.GetTestClient();
     }
 
