@@ -8,6 +8,7 @@ using Selravik.Core.Web.Error;
 using Selravik.Core.Web.Localization;
 using Selravik.Core.Web.Models;
 using Selravik.Core.Web.Models.Options;
+using Selravik.Core.Web.Services.OpenIddict;
 using Selravik.Core.Web.Startup;
 
 namespace ExampleWebHost;
@@ -25,10 +26,15 @@ public class Startup
         _commonStartup.ConfigureErrorRepository<ExampleErrorRepository>();
         _commonStartup.ConfigureLocationService<ExampleLocalizationService>();
         _commonStartup.ConfigureClaims<VpClaims>(new ConfigureClaimOptions { HumanUserClaims = [VpClaims.IsAdmin, VpClaims.IsOrganizationAdmin] });
+        // the default client application (client.application) that gets tokens at /connect/token
+        _commonStartup.AfterDbMigrationAction = serviceProvider => serviceProvider.GetRequiredService<IClientApplicationManager>()
+            .ConfigureOpenIddictApplicationAsync(configuration["ClientApplicationSettings:Secret"]!);
     }
 
     public void ConfigureServices(IServiceCollection services)
     {
+        // ILogger to NLog with nlog.config beside the program
+        services.AddLogging(_configuration);
         _commonStartup.Setup(services);
         // data protection, OpenIddict keys and log decryption encrypt with the host's key (example key in appsettings.json)
         services.AddSingleton<IEncryptionService>(new EncryptionService(new KeyInfo(_configuration["EncryptionSettings:Key"]!, _configuration["EncryptionSettings:FallbackIv"]!)));

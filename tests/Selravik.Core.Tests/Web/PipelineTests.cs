@@ -1,14 +1,18 @@
 using System.Net;
+using System.Security.Authentication;
 using System.Text.Json;
+using Microsoft.AspNetCore.TestHost;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging.Abstractions;
 using Selravik.Core.DevExpress.Services;
 using Selravik.Core.EntityFrameworkCore.Services;
+using Selravik.Core.Http;
 using Selravik.Core.TaskScheduler.Services;
 using Selravik.Core.Web.Helpers;
 using Selravik.Core.Web.Localization;
 using Selravik.Core.Web.Services;
 using Selravik.Core.Web.Services.HangfireJobs;
+using Selravik.Core.Web.Services.OpenIddict;
 using Selravik.Core.Web.Services.Organization;
 using Selravik.Core.Web.Services.ApiValidation;
 using Selravik.Core.Web.Services.ApiValidation.Models;
@@ -137,5 +141,32 @@ public class PipelineTests : IClassFixture<WebTestHost>
         Assert.True(result.HasNotFoundEndpoints());
         Assert.True(validator.IsClientApplicationVersionTooNew("999.0.0"));
         Assert.False(validator.IsClientApplicationVersionTooNew("0.1"));
+    }
+
+    [Fact]
+    public async Task TokenEndpoint_IssuesTheStoredClientATokenThatTheBearerValidationAccepts()
+    {
+        using (var scope = _host.Host.Services.CreateScope())
+            await scope.ServiceProvider.GetRequiredService<IClientApplicationManager>().ConfigureOpenIddictApplicationAsync("client-secret");
+        var server = _host.Host.GetTestServer();
+
+        await Assert.ThrowsAsync<AuthenticationException>(() => new ClientTokenProvider(server, "wrong").GetTokenAsync());
+        var token = await new ClientTokenProvider(server, "client-secret").GetTokenAsync();
+
+        Assert.Equal(HttpStatusCode.Unauthorized, (await SendAsync(HttpMethod.Get, "/api/test/signed-in")).StatusCode);
+        var request = new HttpRequestMessage(HttpMethod.Get, "/api/test/signed-in") { Headers = { Authorization = new("Bearer", token) } };
+        var response = await _host.Client.SendAsync(request);
+        Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+        Assert.Equal("\"client.application\"", await response.Content.ReadAsStringAsync());
+    }
+
+    private sealed record ClientSettings(string ServerUrl, string ClientId, string ClientSecret, bool AllowSelfSignedCertificates) : IAccessTokenSettings;
+
+    /// <summary>The client side of the exchange, as 005 does it, against this test server.</summary>
+    private sealed class ClientTokenProvider(TestServer server, string secret)
+        : AccessTokenProviderBase(_ => server.CreateClient(), NullLogger<AccessTokenProviderBase>.Instance)
+    {
+        protected override Task<IAccessTokenSettings> GetSettingsAsync() =>
+            Task.FromResult<IAccessTokenSettings>(new ClientSettings("http://localhost", "client.application", secret, false));
     }
 }

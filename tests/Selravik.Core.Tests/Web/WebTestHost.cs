@@ -3,10 +3,12 @@ using System.Net;
 using System.Security.Claims;
 using System.Text.Encodings.Web;
 using Microsoft.AspNetCore.Authentication;
+using Microsoft.AspNetCore.Authentication.JwtBearer;
 using Microsoft.AspNetCore.Authorization;
 using Hangfire;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Hosting.Server;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.TestHost;
 using Microsoft.Data.Sqlite;
@@ -27,7 +29,6 @@ using Selravik.Core.EntityFrameworkCore.Entities.Users;
 using Selravik.Core.EntityFrameworkCore.Services.Locks;
 using Selravik.Core.Logging.Database;
 using Selravik.Core.Services;
-using Selravik.Core.Web.Controllers;
 using Selravik.Core.Web.Database;
 using Selravik.Core.Web.Error;
 using Selravik.Core.Web.Localization;
@@ -101,7 +102,13 @@ public class TestController : Controller
     public IActionResult Old() => Ok();
 }
 
-public class TestOptionsController : OptionsControllerBase<CoreValidationOptions, CoreSecurityOptions, CoreHousekeepingOptions>;
+[Microsoft.AspNetCore.Authorization.Authorize]
+[Route("api/test/signed-in")]
+public class SignedInController : Controller
+{
+    [HttpGet]
+    public IActionResult Get() => Ok(User.FindFirst("sub")?.Value);
+}
 
 /// <summary>Users exist, so anonymous callers get no authorized-user options.</summary>
 public class FakeUserManager : IUserManagerBase
@@ -203,8 +210,11 @@ public sealed class WebTestHost : IDisposable
                     services.AddScoped<IUserManagerBase, FakeUserManager>();
                     services.AddSingleton<IEncryptionService>(new EncryptionService(KeyInfo.CreateNewKeys()));
                     services.AddScoped<IDbLock, NoDbLock>();
-                    services.AddAuthentication(o => o.DefaultScheme = o.DefaultAuthenticateScheme = o.DefaultChallengeScheme = "Test").AddScheme<AuthenticationSchemeOptions, TestAuthHandler>("Test", null);
-                    services.AddControllers().AddApplicationPart(typeof(WebTestHost).Assembly);
+                    // requests with an Authorization header go to the program's bearer validation, its metadata read from this server
+                    services.AddAuthentication(o => o.DefaultScheme = o.DefaultAuthenticateScheme = o.DefaultChallengeScheme = "Test")
+                        .AddScheme<AuthenticationSchemeOptions, TestAuthHandler>("Test", o => o.ForwardDefaultSelector = c => c.Request.Headers.Authorization.Count > 0 ? JwtBearerDefaults.AuthenticationScheme : null);
+                    services.AddOptions<JwtBearerOptions>(JwtBearerDefaults.AuthenticationScheme).Configure<IServer>((o, server) => o.BackchannelHttpHandler = ((TestServer)server).CreateHandler());
+                    services.AddControllers().AddApplicationPart(typeof(WebTestHost).Assembly).AddApplicationPart(typeof(ExampleWebHost.TokenController).Assembly);
                 })
                 .Configure(app => ((ICommonStartup)startup!).Use(app, false, null!, "http://127.0.0.1:4200")))
             .Start();
