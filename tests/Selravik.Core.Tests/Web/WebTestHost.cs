@@ -163,10 +163,6 @@ public sealed class WebTestHost : IDisposable
     public WebTestHost()
     {
         _connection.Open();
-        // CommonStartup reads the request limits from web.config beside the program, as a deployed host has it
-        var webConfig = Path.Combine(AppContext.BaseDirectory, "web.config");
-        if (!File.Exists(webConfig))
-            File.WriteAllText(webConfig, "<configuration />");
         File.WriteAllText(Path.Combine(SpaDirectory, "index.html"), "<base href=\"/base-href-placeholder/\"><app-root>Zürich</app-root>");
         var settings = new Dictionary<string, string?>
         {
