@@ -48,7 +48,7 @@ public class AuthorizationTests
     [Theory]
     [InlineData("/api/users", "Bearer")]
     [InlineData("/apix", "Identity.Application")]
-    [InlineData("/API/users", "Identity.Application")]
+    [InlineData("/API/users", "Bearer")]
     public async Task RouteAuthenticationScheme_ChosenByPath(string path, string expectedScheme)
     {
         var options = new AuthenticationOptions();
