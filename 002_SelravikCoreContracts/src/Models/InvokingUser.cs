@@ -58,12 +58,15 @@ public class InvokingUser : IEquatable<InvokingUser>
     }
 
     /// <summary>
-    /// The array goes in by reference, so two users that are equal by SequenceEqual can still hash
-    /// differently; avoid relying on hashing for equal users held in different arrays.
+    /// The array goes in element by element, so two users that are equal by SequenceEqual hash
+    /// the same even when held in different arrays.
     /// </summary>
     public override int GetHashCode()
     {
-        return HashCode.Combine(UserId, ClientId, UserName, IsAdmin, IsPartnerAdmin, IsSystemAdmin, IsOrganizationAdmin, PartnerOrganizationIds);
+        var hash = new HashCode();
+        hash.Add(HashCode.Combine(UserId, ClientId, UserName, IsAdmin, IsPartnerAdmin, IsSystemAdmin, IsOrganizationAdmin));
+        foreach (var id in PartnerOrganizationIds) hash.Add(id);
+        return hash.ToHashCode();
     }
 
     /// <summary>
