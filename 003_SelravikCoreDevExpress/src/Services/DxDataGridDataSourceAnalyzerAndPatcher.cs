@@ -117,6 +117,11 @@ public class DxDataGridDataSourceAnalyzerAndPatcher : IDxDataGridSourceAnalyzer,
 
         async Task TraverseAndPatchFilterQueryParametersAsync(JsonNode jsonNode, PatchItem pendingPatchItem)
         {
+            if (pendingPatchItem.Operation is not null && jsonNode is not JsonValue)
+            {
+                pendingPatchItem.Reset();
+                return;
+            }
             switch (jsonNode)
             {
                 case JsonValue jsonValue:
