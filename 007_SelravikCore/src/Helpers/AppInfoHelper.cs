@@ -22,11 +22,11 @@ namespace Selravik.Core.Helpers
 
         public static AssemblyName GetAppAssemblyName()
         {
-            // GetEntryAssembly can be null in hosted or test processes, and then GetName throws
-            // before the null check.
+            // GetEntryAssembly can be null in hosted or test processes; that case throws
+            // InvalidOperationException.
             var assembly = Assembly.GetEntryAssembly();
             
-            var assemblyName = assembly.GetName() ?? throw new InvalidOperationException();
+            var assemblyName = assembly?.GetName() ?? throw new InvalidOperationException();
             
             return assemblyName;
         }
