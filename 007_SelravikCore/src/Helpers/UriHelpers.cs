@@ -18,7 +18,7 @@ namespace Selravik.Core.Helpers
             else
                 uri = uri.TrimEnd('/');
 
-            return new Uri(uri);
+            return new UriBuilder(uri).Uri;
         }
 
         public static Uri CreateUri(string baseUri, string relativeUri)
