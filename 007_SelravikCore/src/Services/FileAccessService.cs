@@ -41,9 +41,9 @@ namespace Selravik.Core.Services
                     await Task.Delay(100);
                 }
 
-                // The cancellation state decides the result; if the timeout fires just after a
-                // successful check, this still reports failure.
-                if (tcs.IsCancellationRequested)
+                // The outcome of the last access check decides the result, so a file that became
+                // free just as the timeout fired is still reported as accessible.
+                if (exception != null)
                 {
                     logError?.Invoke($"File was not accessible within timeout of {timeout.TotalSeconds} seconds ({fileName}). Exception: {exception?.Message}");
                 }
@@ -52,7 +52,7 @@ namespace Selravik.Core.Services
                     logInfo?.Invoke($"Took {sw.ElapsedMilliseconds} ms for the file to be accessible ({fileName})");
                 }
 
-                return !tcs.IsCancellationRequested;
+                return exception == null;
             }).Result;
         }
 
