@@ -134,11 +134,12 @@ namespace Selravik.Core.Services
         {
             // If it wasn't just encrypted, it may need to be rewound
             inputStream.Position = 0;
-            // OpenWrite does not truncate, so when the existing file is longer, its old tail bytes
-            // remain after the new content.
+            // OpenWrite does not truncate, so the stream is cut to the written length afterwards
+            // to drop any old tail bytes of a longer existing file.
             using (var dataStream = OpenWrite(inputFile))
             {
                 CopyStreamTo(inputStream, dataStream);
+                dataStream.SetLength(dataStream.Position);
             }
         }
 
@@ -175,7 +176,7 @@ namespace Selravik.Core.Services
                     // delete directory or throw if something is locked.
                     Directory.Delete(path, true);
                 }
-                catch (UnauthorizedAccessException) when (retryCount > 0)
+                catch (Exception ex) when ((ex is IOException || ex is UnauthorizedAccessException) && retryCount > 0)
                 {
                     await Task.Delay(GetRetryDelay(retryCount));
 
