@@ -93,8 +93,7 @@ public static class DictionaryExtensions
     public static TV GetOrAdd<TK, TV>(this IDictionary<TK, TV> dictionary, TK key)
         where TV : new()
     {
-        var result = dictionary.GetValueOrDefaultByKey(key);
-        if (result == null)
+        if (!dictionary.TryGetValue(key, out var result))
         {
             result = new TV();
             dictionary.Add(key, result);
@@ -108,7 +107,7 @@ public static class DictionaryExtensions
         var count = dictionary.GetValueOrDefaultByKey(key);
         if (count == 0)
         {
-            dictionary.Add(key, 1);
+            dictionary[key] = 1;
             return;
         }
 
