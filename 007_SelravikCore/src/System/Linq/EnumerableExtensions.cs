@@ -131,7 +131,7 @@ public static class EnumerableExtensions
 
     public static bool IsUnique<TSource>(this IEnumerable<TSource>? items, Predicate<TSource> predicate)
     {
-        return items.GetUniqueOrDefault(predicate) is not null;
+        return items.NotNull().Where(x => predicate(x)).Take(2).Count() == 1;
     }
 
     public static bool In<T>(this T obj, params T[] items)
@@ -226,7 +226,9 @@ public static class EnumerableExtensions
     /// <returns></returns>
     public static bool IsSetEqual<T>(this IEnumerable<T> values1, IEnumerable<T> values2)
     {
-        if ((values1 is ICollection<T> col1) && (values2 is ICollection<T> col2) && (col1.Count != col2.Count))
+        if ((values1 is HashSet<T> col1) && (values2 is HashSet<T> col2)
+            && col1.Comparer.Equals(EqualityComparer<T>.Default) && col2.Comparer.Equals(EqualityComparer<T>.Default)
+            && (col1.Count != col2.Count))
         {
             return false;
         }
