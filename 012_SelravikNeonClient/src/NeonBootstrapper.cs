@@ -61,9 +61,10 @@ namespace Selravik.Neon.Client
             }
             catch (Exception e)
             {
-                // On failure only a message box is shown and _container may stay null, so the
-                // caller's first ServiceLocator lookup will throw and reach its own handler.
+                // On failure a message box is shown and the original exception is rethrown, so
+                // it reaches the caller's own handler.
                 MessageBox.Show("cannot startup application\r\n\r\n" + e);
+                throw;
             }
         }
 
