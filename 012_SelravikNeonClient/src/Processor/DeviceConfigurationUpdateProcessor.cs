@@ -391,8 +391,8 @@ namespace Selravik.Neon.Client.Processor
 
         private async Task UpdateWelcomeScreen()
         {
-            // The path is relative, so it resolves against the process's current directory.
-            State.HasUpdatedWelcomeScreen = await Adapter.UpdateWelcomeScreenAsync(Parameter.Device, @"Resources\welcome.bmp");
+            // The path is resolved against the application's base directory.
+            State.HasUpdatedWelcomeScreen = await Adapter.UpdateWelcomeScreenAsync(Parameter.Device, System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"Resources\welcome.bmp"));
         }
 
         private async Task UpdateForcedValuesOnDeviceAsync(DeviceConfigurationPendingUpdate pendingUpdate)
