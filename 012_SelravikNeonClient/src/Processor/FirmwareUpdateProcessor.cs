@@ -38,7 +38,7 @@ namespace Selravik.Neon.Client.Processor
             // info and the button caption. Keep those three consistent.
             var isDowngrade = FirmwareVersion.GetIsDowngrade(currentVersion, targetVersion);
             var statusInitializeText = isDowngrade ? "TextFirmwareDowngradeStatusInitialize" : "TextFirmwareUpgradeStatusInitialize";
-            var mobileStatusInitializeText = "TextFirmwareMobileUpgradeStatusInitialize";
+            var mobileStatusInitializeText = isDowngrade ? "TextFirmwareMobileDowngradeStatusInitialize" : "TextFirmwareMobileUpgradeStatusInitialize";
 
             ViewModel.Status = LocalizationService.GetLocalizedString(ViewModel.IsMobile ? mobileStatusInitializeText : statusInitializeText);
             ViewModel.NeedsConfirmation = Parameter.NeedsConfirmation;
@@ -52,6 +52,7 @@ namespace Selravik.Neon.Client.Processor
 
         protected override async Task ExecuteProcessConcreteAsync()
         {
+            var releaseExpected = false;
             try
             {
                 ReportFirmwareUpdateProgress(true);
@@ -64,6 +65,7 @@ namespace Selravik.Neon.Client.Processor
                     // release of the semaphore is what lets the finally block finish.
                     // Unregistering is harmless at this point because no handlers are attached
                     // yet.
+                    releaseExpected = true;
                     FirmwareUpdateFailedAsync(adapter, new DeviceErrorEventArgs(Parameter.Device, "Firmware update data could not be read."));
                     return;
                 }
@@ -75,17 +77,21 @@ namespace Selravik.Neon.Client.Processor
                 adapter.FirmwareUpdateProgress += FirmwareUpdateProgress;
                 adapter.FirmwareUpdateCompleted += FirmwareUpdateCompletedAsync;
                 adapter.FirmwareUpdateFailed += FirmwareUpdateFailedAsync;
+                releaseExpected = true;
 
                 await DelayUiAsync();
                 await adapter.UpdateFirmwareAsync(firmwareUpdateData);
             }
             finally
             {
-                // Always waits for a release, even after the early return for missing update data.
-                // That path relies on FirmwareUpdateFailedAsync releasing the semaphore. If any
-                // exception is thrown before the handlers are attached, nothing releases it and
-                // this wait does not end.
-                await _firmwareUpdateFinishedSemaphore.WaitForReleaseAsync();
+                // Waits for a release once one is expected, including after the early return for
+                // missing update data. That path relies on FirmwareUpdateFailedAsync releasing the
+                // semaphore. If an exception is thrown before the handlers are attached, nothing
+                // releases it, so no wait happens then.
+                if (releaseExpected)
+                {
+                    await _firmwareUpdateFinishedSemaphore.WaitForReleaseAsync();
+                }
             }
         }
 

@@ -405,6 +405,15 @@ namespace Selravik.Neon.Client.Core.Resources {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Errors found. Please contact your support..
+        /// </summary>
+        internal static string TextFirmwareMobileDowngradeStatusInitialize {
+            get {
+                return ResourceManager.GetString("TextFirmwareMobileDowngradeStatusInitialize", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Firmware upgrade failed. Please contact your support..
         /// </summary>
         internal static string TextFirmwareMobileUpgradeStatusFailed {
