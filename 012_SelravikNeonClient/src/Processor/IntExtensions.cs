@@ -8,6 +8,6 @@ internal static class IntExtensions
 	{
 		// Multiplies by 1024 twice, so 5 becomes 5242880 bytes; a negative input makes Convert
 		// throw.
-		return Convert.ToUInt64(megaByte * 1024 * 1024);
+		return Convert.ToUInt64((long)megaByte * 1024 * 1024);
 	}
 }
