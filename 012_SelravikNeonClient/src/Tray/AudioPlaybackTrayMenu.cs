@@ -67,10 +67,12 @@ namespace Selravik.Neon.Client.Tray
             isChecked = !isChecked;
 
             // Written to user settings; the tray entry changes only after the save succeeds.
+            var previousIsChecked = _userSettingsManager.Settings.IsAudioPlaybackEnabled;
             _userSettingsManager.Settings.IsAudioPlaybackEnabled = isChecked;
 
             if (_userSettingsManager.SaveSettings() != SettingsError.None)
             {
+                _userSettingsManager.Settings.IsAudioPlaybackEnabled = previousIsChecked;
                 ShowLogError("saving user settings");
                 return;
             }
