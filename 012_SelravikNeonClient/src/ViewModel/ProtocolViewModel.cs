@@ -429,8 +429,8 @@ namespace Selravik.Neon.Client.ViewModel
             var localizations = new FirmwareUpdateLocalizations(device, state.FirmwareUpdate, localizationService);
 
             // A firmware state with no success, failure or cancel flag means nothing was pending.
-            // A null FirmwareUpdate skips this check and is dereferenced on the next line.
-            if (state.FirmwareUpdate != null && !state.FirmwareUpdate.UpdateSuccessful && !state.FirmwareUpdate.UpdateFailed && !state.FirmwareUpdate.UpdateCanceled)
+            // A null FirmwareUpdate is treated the same way.
+            if (state.FirmwareUpdate == null || (!state.FirmwareUpdate.UpdateSuccessful && !state.FirmwareUpdate.UpdateFailed && !state.FirmwareUpdate.UpdateCanceled))
             {
                 return new[]
                 {
