@@ -162,18 +162,21 @@ namespace Selravik.Neon.Client.ViewModel
 
                         CreateZipFileForSupport(zipFilePath);
 
-                        var mailMessage = new MailMessage();
-                        mailMessage.To.Add(new MailAddress(Email));
-                        mailMessage.Subject = Localize("TextEmailSubject", DateTime.Now);
-
-                        AddCustomerDetailsToSubject(mailMessage);
-
-                        mailMessage.Body = Localize("TextEmailBody");
-                        mailMessage.Attachments.Add(new Attachment(zipFilePath));
-
                         // A fixed name means each send overwrites the previous draft file.
                         var path = Path.Combine(Path.GetTempPath(), "neonsupportmail.eml");
-                        mailMessage.Save(path);
+
+                        using (var mailMessage = new MailMessage())
+                        {
+                            mailMessage.To.Add(new MailAddress(Email));
+                            mailMessage.Subject = Localize("TextEmailSubject", DateTime.Now);
+
+                            AddCustomerDetailsToSubject(mailMessage);
+
+                            mailMessage.Body = Localize("TextEmailBody");
+                            mailMessage.Attachments.Add(new Attachment(zipFilePath));
+
+                            mailMessage.Save(path);
+                        }
 
                         // Opens the .eml with the shell's default handler, which leaves sending to
                         // the user's mail client.
