@@ -40,9 +40,11 @@ namespace Selravik.Neon.Client.ViewModel
         {
             try
             {
-                // Convert.ChangeType throws unless the parameter already is TParameter or
-                // implements IConvertible, so a wrong type lands in the catch.
-                var t = (TParameter)Convert.ChangeType(parameter, typeof(TParameter));
+                // A parameter that already is a TParameter is passed as is; otherwise
+                // Convert.ChangeType throws unless it implements IConvertible, so a wrong type lands in the catch.
+                var t = parameter is TParameter typedParameter
+                    ? typedParameter
+                    : (TParameter)Convert.ChangeType(parameter, typeof(TParameter));
                 await NavigateToAsync(t);
             }
             catch (Exception e)
