@@ -112,7 +112,7 @@ namespace Selravik.Neon.Client.Configuration.Presentation
             }
 
             // The system entry is stored as an empty string, which UpdateView maps back.
-            var culture = _culture.SelectedItem.ToString();
+            var culture = _culture.SelectedItem?.ToString() ?? "";
             if (culture == Resources.UseSystemCulture)
             {
                 culture = "";
@@ -184,7 +184,7 @@ namespace Selravik.Neon.Client.Configuration.Presentation
             if (string.IsNullOrEmpty(_apiKey.Text))
             {
                 ShowMessageBox(Resources.ApiKeyInvalid, isWarning: true);
-                _serverUrl.Focus();
+                _apiKey.Focus();
                 return false;
             }
 
