@@ -45,9 +45,11 @@ namespace Selravik.Neon.Client.Core.Extensions
 				if (flag)
 				{
 					string text = File.ReadAllText(filepath);
-					// Removes the values of the X-Sender and From lines while keeping the header
-					// names and line breaks.
-					text = Regex.Replace(text, "(X-Sender:|From:)(.*)(" + Environment.NewLine + ")", "$1$3");
+					// Removes the values of the X-Sender and From header lines while keeping the
+					// header names and line breaks. The body is left untouched.
+					int headerEnd = text.IndexOf(Environment.NewLine + Environment.NewLine);
+					headerEnd = headerEnd < 0 ? text.Length : headerEnd + Environment.NewLine.Length;
+					text = Regex.Replace(text.Substring(0, headerEnd), "(?m)^(X-Sender:|From:)(.*)(" + Environment.NewLine + ")", "$1$3") + text.Substring(headerEnd);
 					File.WriteAllText(filepath, text);
 				}
 			}
