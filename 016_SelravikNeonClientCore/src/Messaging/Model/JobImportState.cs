@@ -16,7 +16,7 @@ public class JobImportState : IJobImportState
     /// Failed files count as processed too. For example, 3 of 4 jobs uploading, done or failed
     /// gives 75.
     /// </summary>
-    public int? PercentUploaded => Convert.ToInt32((double)Jobs.Count(f => f.IsProcessingOrHasBeenProcessed) / Jobs.Count * 100);
+    public int? PercentUploaded => Jobs.Count == 0 ? (int?)null : Convert.ToInt32((double)Jobs.Count(f => f.IsProcessingOrHasBeenProcessed) / Jobs.Count * 100);
     public int SuccessfullyImportedJobsCount => Jobs.Count(f => f.IsSuccessfullyProcessed);
     /// <summary>
     /// Reports at least 1 when a validation error alone sets HasError and no single job has failed.
