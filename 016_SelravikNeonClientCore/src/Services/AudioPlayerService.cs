@@ -24,7 +24,16 @@ namespace Selravik.Neon.Client.Core.Services
             _taskCompletionSource = new TaskCompletionSource<bool>();
 
             _audioPlayerFacade.PlaybackStopped += PlaybackStopped;
-            _audioPlayerFacade.BeginPlaySoundOnDevice(deviceId, stream, fileType);
+            try
+            {
+                _audioPlayerFacade.BeginPlaySoundOnDevice(deviceId, stream, fileType);
+            }
+            catch
+            {
+                _audioPlayerFacade.PlaybackStopped -= PlaybackStopped;
+                _taskCompletionSource = null;
+                throw;
+            }
 
             await _taskCompletionSource.Task;
 
@@ -32,18 +41,19 @@ namespace Selravik.Neon.Client.Core.Services
 
         private void PlaybackStopped(object sender, AudoPlayerFacadeStoppedEventArgs e)
         {
-            if (e.Exception != null)
-            {
-                _taskCompletionSource.SetException(e.Exception);
-            }
-            else
-            {
-                _taskCompletionSource.SetResult(true);
-            }
-
+            var taskCompletionSource = _taskCompletionSource;
             _taskCompletionSource = null;
             // Unsubscribes after each stop, so handlers do not pile up across plays.
             _audioPlayerFacade.PlaybackStopped -= PlaybackStopped;
+
+            if (e.Exception != null)
+            {
+                taskCompletionSource.SetException(e.Exception);
+            }
+            else
+            {
+                taskCompletionSource.SetResult(true);
+            }
         }
     }
 }
