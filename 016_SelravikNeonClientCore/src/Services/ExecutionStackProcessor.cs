@@ -67,7 +67,14 @@ namespace Selravik.Neon.Client.Core.Services
                     {
                         // Each execution is awaited before the next is taken, and it receives the
                         // token so it can stop early.
-                        await execution(_executionStackCancellationTokenSource.Token);
+                        try
+                        {
+                            await execution(_executionStackCancellationTokenSource.Token);
+                        }
+                        catch (Exception ex) when (!(ex is OperationCanceledException))
+                        {
+                            _logger.Error(ex, "unknown exception in execution");
+                        }
                     }
                 });
             });
@@ -101,7 +108,10 @@ namespace Selravik.Neon.Client.Core.Services
         {
             StopExecutions();
             _executionStack.Dispose();
-            _executionTask?.Dispose();
+            if (_executionTask != null && _executionTask.IsCompleted)
+            {
+                _executionTask.Dispose();
+            }
             _executionTask = null;
         }
 
