@@ -48,7 +48,8 @@ namespace Selravik.Neon.Client.Core.Settings
                 {
                     // load settings from file
                     var settingsJson = System.IO.File.ReadAllText(userConfigPath);
-                    SetSettings(JsonConvert.DeserializeObject<UserSettings>(settingsJson));
+                    SetSettings(JsonConvert.DeserializeObject<UserSettings>(settingsJson) ??
+                                throw new InvalidDataException("settings file contains no settings"));
                     _logger.Info($"UserSettings loaded from '{userConfigPath}'");
                 }
                 else
