@@ -68,11 +68,13 @@ namespace Selravik.Neon.Client.Core.Util
         {
             if (_currentAudioPlayer != null)
             {
+                _currentAudioPlayer.PlaybackStopped -= CurrentAudioPlayerPlaybackStopped;
                 if (_currentAudioPlayer.PlaybackState != PlaybackState.Stopped)
                 {
                     _currentAudioPlayer.Stop();
                 }
 
+                _currentAudioPlayer.Dispose();
                 _currentAudioPlayer = null;
             }
 
