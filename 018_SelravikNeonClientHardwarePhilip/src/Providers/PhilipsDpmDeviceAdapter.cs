@@ -132,7 +132,7 @@ namespace Selravik.Neon.Client.Hardware.Philips.Providers
         {
             try
             {
-                using (var fs = new FileStream(firmwareFilePath, FileMode.Open))
+                using (var fs = new FileStream(firmwareFilePath, FileMode.Open, FileAccess.Read))
                 {
                     using (BinaryReader binaryReader = new BinaryReader(fs))
                     {
@@ -528,9 +528,8 @@ namespace Selravik.Neon.Client.Hardware.Philips.Providers
 
             var tcs = new TaskCompletionSource<IDPMDeviceFileInfo[]>();
 
-            // Handlers are added on each call and never removed, and they react to any operation
-            // id, so an event from another operation, or from an earlier call, can complete this
-            // task.
+            // Handlers are added on each call and removed on the first event, and they react to any
+            // operation id, so an event from another operation can complete this task.
             _dpmControl.DPMEventGotFiles += OnDpmControlOnDPMEventGotFiles;
             _dpmControl.DPMEventOperationFailed += OnDpmControlOnDPMEventOperationFailed;
 
@@ -546,13 +545,17 @@ namespace Selravik.Neon.Client.Hardware.Philips.Providers
 
             void OnDpmControlOnDPMEventGotFiles(ulong operationId, IDPMDeviceFileInfo[] fileOnDevice)
             {
-                // SetResult throws if the task is already completed, which happens when a stale
-                // handler from an earlier call receives a later event.
+                // Both handlers are removed before completing, so a later event does not reach
+                // this task.
+                _dpmControl.DPMEventGotFiles -= OnDpmControlOnDPMEventGotFiles;
+                _dpmControl.DPMEventOperationFailed -= OnDpmControlOnDPMEventOperationFailed;
                 tcs.SetResult(fileOnDevice);
             }
 
             void OnDpmControlOnDPMEventOperationFailed(ulong operationId, uint errorCode, ref string errorMessage)
             {
+                _dpmControl.DPMEventGotFiles -= OnDpmControlOnDPMEventGotFiles;
+                _dpmControl.DPMEventOperationFailed -= OnDpmControlOnDPMEventOperationFailed;
                 tcs.SetException(new Exception($"Operation {operationId} failed with error code {errorCode}. {errorMessage}"));
             }
 
@@ -597,11 +600,15 @@ namespace Selravik.Neon.Client.Hardware.Philips.Providers
 
             void OnDeviceOperationSuccess(ulong operationId)
             {
+                _dpmControl.DPMEventOperationCompleted -= OnDeviceOperationSuccess;
+                _dpmControl.DPMEventCopyOperationFailed -= OnCopyOperationFailed;
                 tcs.SetResult(true);
             }
 
             void OnCopyOperationFailed(ulong operationId, uint errorCode, ref string errorMsg, ref string file)
             {
+                _dpmControl.DPMEventOperationCompleted -= OnDeviceOperationSuccess;
+                _dpmControl.DPMEventCopyOperationFailed -= OnCopyOperationFailed;
                 tcs.SetException(new Exception($"Copy operation failed with error code ${errorCode}. Error message: {errorMsg}, File: {file}"));
             }
         }
@@ -621,11 +628,15 @@ namespace Selravik.Neon.Client.Hardware.Philips.Providers
 
             void OnDpmControlOnDPMEventOperationCompleted(ulong operationId)
             {
+                _dpmControl.DPMEventOperationCompleted -= OnDpmControlOnDPMEventOperationCompleted;
+                _dpmControl.DPMEventCopyOperationFailed -= OnDpmControlOnDPMEventCopyOperationFailed;
                 tcs.SetResult(FileOperationResult.Successful());
             }
 
             void OnDpmControlOnDPMEventCopyOperationFailed(ulong operationId, uint errorCode, ref string errorMessage, ref string file)
             {
+                _dpmControl.DPMEventOperationCompleted -= OnDpmControlOnDPMEventOperationCompleted;
+                _dpmControl.DPMEventCopyOperationFailed -= OnDpmControlOnDPMEventCopyOperationFailed;
                 // Unlike the copy path, the exception is thrown to the caller through the awaited
                 // task rather than wrapped in a result.
                 tcs.SetException(new Exception($"Delete operation failed with error code ${errorCode}."));
