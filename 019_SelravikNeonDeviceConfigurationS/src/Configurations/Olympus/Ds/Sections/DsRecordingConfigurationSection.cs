@@ -264,7 +264,8 @@ namespace Selravik.Neon.DeviceConfiguration.Shared.Configurations.Olympus.Ds.Sec
                 }
 
                 // Written last, after the format and the buttons have been adjusted to suit
-                // classic DSS.
+                // classic DSS. An explicit choice replaces any cached mode.
+                deviceSettings.SettingsCache.DssFormat = null;
                 deviceSettings.OADvrSettings.Advanced_Dictation_DSSMode = value;
             }
 
