@@ -29,6 +29,8 @@ public class FileAndPathTests
         {
             Assert.Equal("null", new StreamReader(copy).ReadToEnd());
         }
+        files.WriteStreamToFile(new MemoryStream("no"u8.ToArray()), path);
+        Assert.Equal("no", File.ReadAllText(path));
         files.DeleteFileIfExists(path);
         files.DeleteFileIfExists(path);
         Assert.False(files.FileExists(path));

@@ -111,6 +111,13 @@ public sealed class DataGridTests : IDisposable
         var remaining = await new ItemGridManager(_db, new RecordingDataAccessLogger()).LoadGridDataAsync(options);
         Assert.Equal(["Beta", "Delta", "Omega"], ((IEnumerable<ItemEntity>)remaining.data!).Select(r => r.Name).Order());
 
+        // a blank value or a range on the field is no scalar to take out, and the conditions after it stay as they are
+        var blankOptions = new DataSourceLoadOptions { Filter = L(L("Category", "=", null!), "and", L("Name", "contains", "e")) };
+        Assert.Null(await patcher.GetFilterValueAndRemoveFromLoadOptionsAsync<string>(blankOptions, "category"));
+        var rangeOptions = new DataSourceLoadOptions { Filter = L(L("Start", "between", L("10:00:00", "12:00:00")), "and", L("Name", "contains", "e")) };
+        await patcher.PatchQueryParameterAsync(rangeOptions, "Start", DxDataGridQueryParameterType.TimeSpan);
+        Assert.Equal(["Name", "contains", "e"], (IEnumerable<object>)rangeOptions.Filter![2]!);
+
         var timeOptions = new DataSourceLoadOptions { Filter = L("Start", ">=", "11:54:56") };
         await patcher.PatchQueryParameterAsync(timeOptions, "Start", DxDataGridQueryParameterType.TimeSpan);
         Assert.Equal("11:54:55.5000000", timeOptions.Filter![2]);
