@@ -17,7 +17,7 @@ using Xunit;
 
 namespace Selravik.Neon.Client.Tests.Core
 {
-    /// <summary>The client's local jobs: job backup with retention, the user settings file, API key modes, sound cues.</summary>
+    /// <summary>The client's local jobs: job backup with retention, the user settings file, API key modes, sound cues, the queue of device executions.</summary>
     public class LocalServicesTests
     {
         private class ResxLocalization : INeonClientLocalizationService
@@ -97,6 +97,24 @@ namespace Selravik.Neon.Client.Tests.Core
             File.WriteAllText(file, "{ broken");
             Assert.Equal(SettingsError.UserSettingsError, reloaded.LoadSettings());
             Assert.Null(reloaded.Settings.IsAudioPlaybackEnabled);
+            File.WriteAllText(file, "");
+            Assert.Equal(SettingsError.UserSettingsError, reloaded.LoadSettings());
+            Assert.Null(reloaded.Settings.IsAudioPlaybackEnabled);
+        }
+
+        [Fact]
+        public async Task Device_executions_go_on_after_one_fails()
+        {
+            var processor = new ExecutionStackProcessor(new TestLogger());
+            var ran = new TaskCompletionSource<bool>();
+            // a stack: the failing execution, added last, runs first
+            processor.AddExecution(_ => { ran.SetResult(true); return Task.CompletedTask; });
+            processor.AddExecution(_ => throw new InvalidOperationException("device unplugged"));
+
+            processor.StartExecutions();
+
+            Assert.Same(ran.Task, await Task.WhenAny(ran.Task, Task.Delay(5000)));
+            processor.Dispose();
         }
 
         [Fact]
