@@ -30,6 +30,7 @@ public class TaskSchedulerTests : IDisposable
 
         Assert.Equal("30 3 */2 * *", new CronConfig { RunJobEvery = TimeSpan.FromDays(2), StartAt = new TimeSpan(3, 30, 0) }.ToCronExpression().Expression);
         Assert.Equal("0 */3 * * *", new CronConfig { RunJobEvery = TimeSpan.FromHours(3) }.ToCronExpression().Expression);
+        Assert.Equal("20 */3 * * *", new CronConfig { RunJobEvery = TimeSpan.FromHours(3), StartAt = TimeSpan.FromMinutes(20) }.ToCronExpression().Expression);
         Assert.Equal("*/15 * * * *", new CronConfig { RunJobEvery = TimeSpan.FromMinutes(15) }.ToCronExpression().Expression);
     }
 

@@ -45,6 +45,19 @@ public class AuthorizationTests
         Assert.False(await IsAllowedAsync("#ALL_HUMAN_USERS_POLICY#", VpClaims.IsClient));
     }
 
+    [Fact]
+    public void CurrentUser_PartnerAdminWhoIsAlsoOrganizationAdminAdministersPartnersAndOwnOrganization()
+    {
+        var user = new ClaimsPrincipal(new ClaimsIdentity([new Claim("is_partner_admin", "true"), new Claim("partner_organization_ids", "[5]"),
+            new Claim("is_org_admin", "true"), new Claim("organization_ids", "[9]")], "Test"));
+        var accessor = new HttpContextAccessor { HttpContext = new DefaultHttpContext { User = user } };
+        var service = new CurrentUserService(accessor, new Selravik.Core.Web.Services.Organization.CurrentOrganizationId(accessor));
+
+        Assert.True(service.CanCurrentUserAdministerOrganizationWithId(5));
+        Assert.True(service.CanCurrentUserAdministerOrganizationWithId(9));
+        Assert.False(service.CanCurrentUserAdministerOrganizationWithId(7));
+    }
+
     [Theory]
     [InlineData("/api/users", "Bearer")]
     [InlineData("/apix", "Identity.Application")]
