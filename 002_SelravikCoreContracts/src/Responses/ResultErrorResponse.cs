@@ -15,8 +15,7 @@ public class ResultErrorResponse<TErrorType> : IResultErrorResponse<TErrorType> 
 
     public static IResultErrorResponse<TErrorType> Failed(ResponseError<TErrorType> error)
     {
-        var errorResponse = new ResultErrorResponse<TErrorType>{ Succeeded = false, Error = error };
-        return errorResponse;
+        return new ResultErrorResponse<TErrorType>{ Succeeded = false, Error = error };
     }
 
     /// <summary>

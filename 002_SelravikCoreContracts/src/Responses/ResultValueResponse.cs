@@ -16,7 +16,6 @@ public class ResultValueResponse<TValue> : IResultValueResponse<TValue>
     /// </summary>
     public static IResultValueResponse<TValue> Return(TValue value)
     {
-        var response = new ResultValueResponse<TValue>{ Succeeded = true, Value = value };
-        return response;
+        return new ResultValueResponse<TValue>{ Succeeded = true, Value = value };
     }
 }

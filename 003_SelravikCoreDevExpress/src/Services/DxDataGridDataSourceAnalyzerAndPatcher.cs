@@ -29,10 +29,9 @@ public class DxDataGridDataSourceAnalyzerAndPatcher : IDxDataGridSourceAnalyzer,
 
         await AnalyzeOrPatchFilterCoreAsync(loadOptions, fieldName, null, x =>
         {
-            var valueBuilderParameter = new ValueBuilderParameter(x.fieldName, x.fieldValue ?? throw new InvalidOperationException());
+            var valueBuilderParameter = new ValueBuilderParameter(x.operation, x.fieldValue ?? throw new InvalidOperationException());
             var result = valueBuilder(valueBuilderParameter);
-            var resultValue = result.Value;
-            return Task.FromResult(resultValue);
+            return Task.FromResult(result.Value);
         });
     }
 
@@ -89,7 +88,7 @@ public class DxDataGridDataSourceAnalyzerAndPatcher : IDxDataGridSourceAnalyzer,
     }
     private async Task AnalyzeOrPatchFilterCoreAsync(DataSourceLoadOptions loadOptions, string nameOfFieldToPatch,
         Func<(string fieldName, object fieldValue), AnalyzeAction>? analysisFn,
-        Func<(string fieldName, object fieldValue), Task<object?>>? patchFilterFn)
+        Func<(string operation, object fieldValue), Task<object?>>? patchFilterFn)
     {
         if (loadOptions.Filter is null)
             return;

@@ -13,7 +13,6 @@ public class DxDataSourceLoaderFacade : IDxDataSourceLoaderFacade
 {
     public async Task<LoadResult> LoadAsync<T>(IQueryable<T> query, DataSourceLoadOptions loadOptions)
     {
-        var entryData = await DataSourceLoader.LoadAsync(query, loadOptions);
-        return entryData;
+        return await DataSourceLoader.LoadAsync(query, loadOptions);
     }
 }
