@@ -10,8 +10,7 @@ public static class UriExtensions
         return new Uri(paths.Aggregate(uri?.AbsoluteUri ?? "",
             (current, path) =>
             {
-                var result = $"{current.TrimEnd('/')}/{path.TrimStart('/')}".TrimStart('/');
-                return result;
+                return $"{current.TrimEnd('/')}/{path.TrimStart('/')}".TrimStart('/');
             }));
     }
 

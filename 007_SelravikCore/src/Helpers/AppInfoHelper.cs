@@ -26,9 +26,7 @@ namespace Selravik.Core.Helpers
             // InvalidOperationException.
             var assembly = Assembly.GetEntryAssembly();
             
-            var assemblyName = assembly?.GetName() ?? throw new InvalidOperationException();
-            
-            return assemblyName;
+            return assembly?.GetName() ?? throw new InvalidOperationException();
         }
     }
 }

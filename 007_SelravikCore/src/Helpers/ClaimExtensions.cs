@@ -14,9 +14,9 @@ public static class ClaimExtensions
     {
         // Takes only the first claim of the type, using an ordinal, case-sensitive match; a
         // missing claim yields an empty string, never null.
-        var value = claims.FirstOrDefault(claim => claim.Type == claimType);
+        var matchingClaim = claims.FirstOrDefault(claim => claim.Type == claimType);
 
-        return value?.Value ?? string.Empty;
+        return matchingClaim?.Value ?? string.Empty;
     }
 
     public static T[] GetClaimValueArray<T>(this IEnumerable<Claim> claims, string claimType)

@@ -30,11 +30,11 @@ namespace Selravik.Core.Services
             {
                 var sw = Stopwatch.StartNew();
 
-                using var tcs = new CancellationTokenSource(timeout);
+                using var cts = new CancellationTokenSource(timeout);
                 Exception? exception;
                 // The access check runs before the timeout check, so a file that is already free
                 // returns true even when the timeout is zero.
-                while (!HasFileAccess(fileName, out exception) && !tcs.IsCancellationRequested)
+                while (!HasFileAccess(fileName, out exception) && !cts.IsCancellationRequested)
                 {
                     // Polls every 100 ms, so the actual wait can overrun the timeout by up to one
                     // delay plus one open attempt.

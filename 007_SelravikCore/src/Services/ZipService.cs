@@ -53,12 +53,12 @@ namespace Selravik.Core.Services
                     // The password must be set before PutNextEntry so that the entry is encrypted.
                     zipStream.Password = password;
 
-                    var createEntry = new ZipEntry(file.FileName)
+                    var zipEntry = new ZipEntry(file.FileName)
                     {
                         AESKeySize = 256
                     };
 
-                    zipStream.PutNextEntry(createEntry);
+                    zipStream.PutNextEntry(zipEntry);
 
                     using (var ms = new MemoryStream(file.FileData))
                     {
