@@ -53,11 +53,11 @@ namespace Selravik.Neon.Client
                 _container = builder.Build();
 
                 //Initialisation (order may matter)
-                AutofacServiceLocator asl = new AutofacServiceLocator(_container);
+                AutofacServiceLocator serviceLocator = new AutofacServiceLocator(_container);
                 
                 // From here on ServiceLocator.Current resolves from this container; everything
                 // resolved through the locator depends on this call.
-                CommonServiceLocator.ServiceLocator.SetLocatorProvider(() => asl);
+                CommonServiceLocator.ServiceLocator.SetLocatorProvider(() => serviceLocator);
             }
             catch (Exception e)
             {

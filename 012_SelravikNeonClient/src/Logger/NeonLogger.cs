@@ -110,31 +110,31 @@ public class NeonLogger : ILogger
 	/// </summary>
 	private static int FindCallingMethodOnStackTrace(StackTrace stackTrace)
 	{
-		int num = 0;
+		int skipFrameCount = 0;
 		for (int i = 0; i < stackTrace.FrameCount; i++)
 		{
 			StackFrame frame = stackTrace.GetFrame(i);
 			MethodBase method = frame.GetMethod();
 			Assembly assembly = null;
-			if (method.DeclaringType != (Type)null)
+			if (method.DeclaringType != null)
 			{
 				assembly = method.DeclaringType.Assembly;
 			}
-			if (SkipAssembly(assembly) || (method.DeclaringType != (Type)null && s_skipTypes.Any((string s) => s.Equals(method.DeclaringType.FullName, StringComparison.OrdinalIgnoreCase))))
+			if (SkipAssembly(assembly) || (method.DeclaringType != null && s_skipTypes.Any((string s) => s.Equals(method.DeclaringType.FullName, StringComparison.OrdinalIgnoreCase))))
 			{
-				num = i + 1;
+				skipFrameCount = i + 1;
 			}
-			else if (num != 0)
+			else if (skipFrameCount != 0)
 			{
 				break;
 			}
 		}
-		return num;
+		return skipFrameCount;
 	}
 
 	private static bool SkipAssembly(Assembly assembly)
 	{
-		return s_skipAssemblies.Any((Assembly assembly1) => assembly1 == assembly);
+		return s_skipAssemblies.Any((Assembly skippedAssembly) => skippedAssembly == assembly);
 	}
 
 	private static LogLevel ConvertLogLevel(Selravik.Neon.Client.Core.Logger.LogLevel logLevel)

@@ -148,11 +148,11 @@ namespace Selravik.Neon.Client.Processor
             {
                 var isDowngrade = FirmwareVersion.GetIsDowngrade(Parameter?.Device?.FirmwareVersion, Parameter?.TargetVersion);
 
-                var statusInitializeText = isDowngrade ? "TextFirmwareDowngradeStatusFailed" : "TextFirmwareUpgradeStatusFailed";
-                var mobileStatusInitializeText = isDowngrade ? "TextFirmwareMobileDowngradeStatusFailed" : "TextFirmwareMobileUpgradeStatusFailed";
+                var statusFailedText = isDowngrade ? "TextFirmwareDowngradeStatusFailed" : "TextFirmwareUpgradeStatusFailed";
+                var mobileStatusFailedText = isDowngrade ? "TextFirmwareMobileDowngradeStatusFailed" : "TextFirmwareMobileUpgradeStatusFailed";
 
                 ViewModel.IsIndeterminate = false;
-                ViewModel.Status = LocalizationService.GetLocalizedString(ViewModel.IsMobile ? mobileStatusInitializeText : statusInitializeText);
+                ViewModel.Status = LocalizationService.GetLocalizedString(ViewModel.IsMobile ? mobileStatusFailedText : statusFailedText);
                 // The device manager is notified before the handlers are removed and the semaphore
                 // is released. This means the process cannot finish before the failure has been
                 // reported.

@@ -114,10 +114,10 @@ public abstract class ProcessorBase<TParameter>
 
 	private async Task SetResultWindowDisplayDurationPropertiesAsync()
 	{
-		Web.Contracts.Models.ClientSettingsModelForClient item = (await DeviceManager.GetClientSettingsAsync()).Item1;
+		Web.Contracts.Models.ClientSettingsModelForClient clientSettings = (await DeviceManager.GetClientSettingsAsync()).Item1;
 		// A missing duration becomes 0 seconds.
-		ResultWindowDisplayDuration = item.ResultWindowDisplayDuration.GetValueOrDefault();
-		IsResultWindowDisplayDurationEnabled = item.IsResultWindowDisplayDurationEnabled;
+		ResultWindowDisplayDuration = clientSettings.ResultWindowDisplayDuration.GetValueOrDefault();
+		IsResultWindowDisplayDurationEnabled = clientSettings.IsResultWindowDisplayDurationEnabled;
 	}
 
 	private void WireEvents()

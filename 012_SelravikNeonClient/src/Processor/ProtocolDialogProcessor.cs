@@ -102,7 +102,7 @@ public class ProtocolDialogProcessor : ProcessorBase<ProtocolDialogProcessorPara
 			Interval = TimeSpan.FromSeconds(1.0)
 		};
 		PublishCountdownInfo();
-		EventHandler value = delegate
+		EventHandler onTick = delegate
 		{
 			countdown--;
 			if (countdown == 0 || _clickedOnProtocolTreeView)
@@ -114,7 +114,7 @@ public class ProtocolDialogProcessor : ProcessorBase<ProtocolDialogProcessorPara
 				PublishCountdownInfo();
 			}
 		};
-		timer.Tick += value;
+		timer.Tick += onTick;
 		timer.Start();
 		void PublishCountdownInfo()
 		{
@@ -150,10 +150,10 @@ public class ProtocolDialogProcessor : ProcessorBase<ProtocolDialogProcessorPara
 
 	private bool CanProcessBeAutoClosedAfterDelay()
 	{
-		bool flag = !base.Parameter.ProcessState.HasError;
+		bool hasNoError = !base.Parameter.ProcessState.HasError;
 		bool hasAnyActiveOperation = base.Parameter.ProcessState.OperationActivations.HasAnyActiveOperation;
 		// A cancelled job always auto-closes; otherwise only with the setting on, no error and at
 		// least one active operation.
-		return base.Parameter.ProcessState.CancellationToken.IsCancellationRequested || (base.IsResultWindowDisplayDurationEnabled && flag && hasAnyActiveOperation);
+		return base.Parameter.ProcessState.CancellationToken.IsCancellationRequested || (base.IsResultWindowDisplayDurationEnabled && hasNoError && hasAnyActiveOperation);
 	}
 }

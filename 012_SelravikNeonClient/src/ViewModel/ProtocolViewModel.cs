@@ -258,9 +258,9 @@ namespace Selravik.Neon.Client.ViewModel
                     var oldValues = FormatValues(grouping, x => x.OldValue);
 
                     var keyword = grouping.Key;
-                    var exception = FormatValues(grouping, x => FormatException(x.Exception));
+                    var errorText = FormatValues(grouping, x => FormatException(x.Exception));
 
-                    return new ProtocolViewModelSubItem(Translate("TextWorkflowUpdateProtocolItem", keyword, $"{FormatDeviceConfigurationValue(oldValues)} --> {FormatDeviceConfigurationValue(newValues)}"), exception);
+                    return new ProtocolViewModelSubItem(Translate("TextWorkflowUpdateProtocolItem", keyword, $"{FormatDeviceConfigurationValue(oldValues)} --> {FormatDeviceConfigurationValue(newValues)}"), errorText);
 
                     string FormatDeviceConfigurationValue(string values)
                     {
@@ -469,12 +469,12 @@ namespace Selravik.Neon.Client.ViewModel
             string Translate(string key) => localizationService.GetLocalizedString(key);
 
             // Any reason other than a disabling setting is reported as a missing licence.
-            var jobImportErrorKey = state.OperationActivations.JobImportInactiveReason == JobImportInactiveReason.JobImportDisabled ? Translate("TextJobImportDisabled") : Translate("TextNoLicenseAvailable");
-            jobImportErrorKey += " " + Translate("TextPleaseContactYourAdministrator");
+            var jobImportErrorText = state.OperationActivations.JobImportInactiveReason == JobImportInactiveReason.JobImportDisabled ? Translate("TextJobImportDisabled") : Translate("TextNoLicenseAvailable");
+            jobImportErrorText += " " + Translate("TextPleaseContactYourAdministrator");
 
             return new[]
             {
-                new ProtocolViewModelItem(jobImportErrorKey)
+                new ProtocolViewModelItem(jobImportErrorText)
             };
         }
 
@@ -490,7 +490,7 @@ namespace Selravik.Neon.Client.ViewModel
 
         private static IEnumerable<ProtocolViewModelItem> GetProtocolsForError(INeonClientLocalizationService localizationService, string key)
         {
-            string Translate(string e) => localizationService.GetLocalizedString(e);
+            string Translate(string textKey) => localizationService.GetLocalizedString(textKey);
 
             var message = Translate(key);
 

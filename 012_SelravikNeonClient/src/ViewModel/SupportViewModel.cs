@@ -222,12 +222,12 @@ namespace Selravik.Neon.Client.ViewModel
             });
         }
 
-        private async Task ShowMessageAsync(string message)
+        private async Task ShowMessageAsync(string messageKey)
         {
             // Stamps the message so a newer message shown within the 10 s is not cleared by this
             // older delay.
             _messageTimestamp = DateTime.Now;
-            Message = Localize(message);
+            Message = Localize(messageKey);
             await Task.Delay(TimeSpan.FromSeconds(10));
 
             // A later call has moved the stamp forward, so only the newest message's delay clears
@@ -315,9 +315,9 @@ namespace Selravik.Neon.Client.ViewModel
             }
         }
 
-        private string Localize(string s, params object[] args)
+        private string Localize(string key, params object[] args)
         {
-            return _localizationService.GetLocalizedString(s, args);
+            return _localizationService.GetLocalizedString(key, args);
         }
 
         private static bool IsSet(string s)

@@ -42,10 +42,10 @@ namespace Selravik.Neon.Client.ViewModel
             {
                 // A parameter that already is a TParameter is passed as is; otherwise
                 // Convert.ChangeType throws unless it implements IConvertible, so a wrong type lands in the catch.
-                var t = parameter is TParameter typedParameter
+                var navigationParameter = parameter is TParameter typedParameter
                     ? typedParameter
                     : (TParameter)Convert.ChangeType(parameter, typeof(TParameter));
-                await NavigateToAsync(t);
+                await NavigateToAsync(navigationParameter);
             }
             catch (Exception e)
             {
