@@ -40,7 +40,7 @@ namespace Selravik.Neon.Client.Configuration
             }
 
             var connectionCheckSettingsManager = new ConnectionCheckSettingsManager();
-            // The 016 web client factory takes the server URL and API key from this settings manager.
+            // The web client factory takes the server URL and API key from this settings manager.
             var services = new ServiceContainer();
             services.AddService(typeof(ISettingsManager), connectionCheckSettingsManager);
             var connectionCheckService = new ConnectionCheckService(connectionCheckSettingsManager, services);

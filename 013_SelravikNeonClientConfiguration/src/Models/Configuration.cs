@@ -19,13 +19,13 @@ namespace Selravik.Neon.Client.Configuration.Models
         /// Compares all five members with ordinal string equality; null and empty strings count as
         /// different.
         /// </summary>
-        public bool IsEqualTo(Configuration c)
+        public bool IsEqualTo(Configuration other)
         {
-            return (c.ApiKey == ApiKey && 
-                c.ServerUrl == ServerUrl && 
-                Culture == c.Culture &&
-                DisplayProcessWindowOnChangesOnly == c.DisplayProcessWindowOnChangesOnly &&
-                DoNotUpdateDevicesAfterSessionUnlock == c.DoNotUpdateDevicesAfterSessionUnlock);
+            return (other.ApiKey == ApiKey && 
+                other.ServerUrl == ServerUrl && 
+                Culture == other.Culture &&
+                DisplayProcessWindowOnChangesOnly == other.DisplayProcessWindowOnChangesOnly &&
+                DoNotUpdateDevicesAfterSessionUnlock == other.DoNotUpdateDevicesAfterSessionUnlock);
         }
     }
 }

@@ -21,14 +21,14 @@ public class ApplicationControlService: IApplicationControlService
         }
 
         // based on https://stackoverflow.com/questions/15217165/c-sharp-run-another-executable-as-admin
-        using var ts = new TaskService();
-        var task = ts.NewTask();
+        using var taskService = new TaskService();
+        var task = taskService.NewTask();
         task.Principal.RunLevel = TaskRunLevel.LUA;
         task.Actions.Add(new ExecAction(exeName, ""));
-        ts.RootFolder.RegisterTaskDefinition("RunArgonClient", task).Run();
+        taskService.RootFolder.RegisterTaskDefinition("RunArgonClient", task).Run();
         try
         {
-            ts.RootFolder.DeleteTask("RunArgonClient", false);
+            taskService.RootFolder.DeleteTask("RunArgonClient", false);
         }
         catch
         {

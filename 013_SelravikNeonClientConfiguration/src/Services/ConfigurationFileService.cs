@@ -90,8 +90,7 @@ namespace Selravik.Neon.Client.Configuration.Services
         /// </summary>
         public void WriteToFile(Models.Configuration configuration)
         {
-            var currentDocument = File.Exists(ConfigurationFileName);
-            var xmlDoc = currentDocument ? new XmlDocument() : GetXmlDocument();
+            var xmlDoc = File.Exists(ConfigurationFileName) ? new XmlDocument() : GetXmlDocument();
             xmlDoc.Load(ConfigurationFileName);
             var mainNode = xmlDoc.DocumentElement.SelectSingleNode(SettingsConstants.AppSettingsSectionTag);
 
@@ -208,8 +207,7 @@ namespace Selravik.Neon.Client.Configuration.Services
 
         private string GetNeonClientDirectory()
         {
-            var configurationFileDir = Path.GetDirectoryName(ConfigurationFileName);
-            return configurationFileDir;
+            return Path.GetDirectoryName(ConfigurationFileName);
         }
     }
 }

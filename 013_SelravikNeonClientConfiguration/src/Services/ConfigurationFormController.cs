@@ -182,8 +182,7 @@ namespace Selravik.Neon.Client.Configuration.Services
         /// </summary>
         private string GetNeonClientDirectory()
         {
-            var configurationFileDir = Path.GetDirectoryName(_configurationFileService.ConfigurationFileName);
-            return configurationFileDir;
+            return Path.GetDirectoryName(_configurationFileService.ConfigurationFileName);
         }
     }
 }

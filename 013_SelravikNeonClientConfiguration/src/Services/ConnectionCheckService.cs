@@ -45,12 +45,12 @@ namespace Selravik.Neon.Client.Configuration.Services
                     exception = (NeonWebException)exception.InnerException;
                 }
 
-                Exception exception2 = exception;
-                while (exception2.InnerException != null)
+                Exception innermostException = exception;
+                while (innermostException.InnerException != null)
                 {
-                    exception2 = exception2.InnerException;
+                    innermostException = innermostException.InnerException;
                 }
-                return (false, exception2.Message);
+                return (false, innermostException.Message);
             }
             catch (Exception ex)
             {
