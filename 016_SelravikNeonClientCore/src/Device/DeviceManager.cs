@@ -200,8 +200,7 @@ namespace Selravik.Neon.Client.Core.Device
         {
             try
             {
-                ValidationResult<bool> response = await _webClient.JobImport.CanImportJobsAsync();
-                return response;
+                return await _webClient.JobImport.CanImportJobsAsync();
             }
             catch (Exception e)
             {

@@ -24,10 +24,10 @@ namespace Selravik.Neon.Client.Core.Extensions
 				smtpClient.DeliveryMethod = SmtpDeliveryMethod.SpecifiedPickupDirectory;
 				smtpClient.PickupDirectoryLocation = directoryName;
 				message.Headers.Add("X-Unsent", "1");
-				bool flag;
+				bool hasPlaceholderFrom;
 				// SmtpClient.Send needs a From address. A placeholder is set here and its value
 				// stripped from the file afterwards.
-				if (flag = message.From == null)
+				if (hasPlaceholderFrom = message.From == null)
 				{
 					message.From = new MailAddress("sender@required-to.save");
 				}
@@ -42,7 +42,7 @@ namespace Selravik.Neon.Client.Core.Extensions
 					File.Delete(filepath);
 				}
 				File.Move(fileInfo.FullName, filepath);
-				if (flag)
+				if (hasPlaceholderFrom)
 				{
 					string text = File.ReadAllText(filepath);
 					// Removes the values of the X-Sender and From header lines while keeping the
@@ -79,25 +79,25 @@ namespace Selravik.Neon.Client.Core.Extensions
 			{
 				mailMessage.Sender = message.Sender;
 			}
-			foreach (MailAddress item in message.To)
+			foreach (MailAddress toAddress in message.To)
 			{
-				mailMessage.To.Add(item);
+				mailMessage.To.Add(toAddress);
 			}
-			foreach (MailAddress item2 in message.CC)
+			foreach (MailAddress ccAddress in message.CC)
 			{
-				mailMessage.CC.Add(item2);
+				mailMessage.CC.Add(ccAddress);
 			}
-			foreach (MailAddress item3 in message.Bcc)
+			foreach (MailAddress bccAddress in message.Bcc)
 			{
-				mailMessage.Bcc.Add(item3);
+				mailMessage.Bcc.Add(bccAddress);
 			}
 			foreach (MailAddress replyTo in message.ReplyToList)
 			{
 				mailMessage.ReplyToList.Add(replyTo);
 			}
-			foreach (string allKey in message.Headers.AllKeys)
+			foreach (string headerName in message.Headers.AllKeys)
 			{
-				mailMessage.Headers.Add(allKey, message.Headers[allKey]);
+				mailMessage.Headers.Add(headerName, message.Headers[headerName]);
 			}
 			foreach (Attachment attachment in message.Attachments)
 			{

@@ -64,11 +64,11 @@ namespace Selravik.Neon.Client.Core.Services
                     // With a retention of 30, files created more than 30 days before now are
                     // deleted. Both sides of the comparison are UTC.
                     var deletionDate = DateTime.UtcNow - TimeSpan.FromDays(model.JobBackupRetentionTimeInDays);
-                    var files = new DirectoryInfo(backupDirectory);
+                    var backupDirectoryInfo = new DirectoryInfo(backupDirectory);
                     // Only files directly in the backup directory are considered. ToArray takes a
                     // snapshot before any deletion starts. A missing directory throws here and
                     // ends as Error.
-                    var filesToDelete = files.GetFiles().Where(x => x.CreationTimeUtc < deletionDate).ToArray();
+                    var filesToDelete = backupDirectoryInfo.GetFiles().Where(x => x.CreationTimeUtc < deletionDate).ToArray();
 
                     foreach (var fileToDelete in filesToDelete)
                     {
