@@ -49,8 +49,8 @@ namespace Selravik.Neon.DeviceConfiguration.Shared.Extensions
       // the other side has no items for it.
       foreach (var keywordType in EnumHelper.GetValues<KeywordType>())
       {
-        var w1 = wf1Array.GetWorkflow(keywordType) ?? GetEmptyWorkflowItem(keywordType);
-        var w2 = wf2Array.GetWorkflow(keywordType) ?? GetEmptyWorkflowItem(keywordType);
+        var w1 = wf1Array.GetWorkflow(keywordType) ?? GetEmptyWorkflow(keywordType);
+        var w2 = wf2Array.GetWorkflow(keywordType) ?? GetEmptyWorkflow(keywordType);
 
         if (!w1.IsEquivalentTo(w2, options, propertiesToIgnore))
         {
@@ -88,14 +88,14 @@ namespace Selravik.Neon.DeviceConfiguration.Shared.Extensions
             .SerializeToJsonIgnoringProperties(sortedWorkflowItems, propertiesToIgnore);
       }
 
-      var c1 = SerializeItems(workflow1);
-      var c2 = SerializeItems(workflow2);
+      var json1 = SerializeItems(workflow1);
+      var json2 = SerializeItems(workflow2);
 
       // Equality is an exact match of the serialized JSON strings.
-      return c1 == c2;
+      return json1 == json2;
     }
 
-    private static DeviceConfigurationWorkflow GetEmptyWorkflowItem(KeywordType keywordType)
+    private static DeviceConfigurationWorkflow GetEmptyWorkflow(KeywordType keywordType)
     {
       return new DeviceConfigurationWorkflow
       {
@@ -115,18 +115,18 @@ namespace Selravik.Neon.DeviceConfiguration.Shared.Extensions
       // that many workflows in keyword order; workflows with numbers beyond the count are dropped.
       for (var keywordNumber = 1; keywordNumber <= workflowValidationSettings.GetKeywordsCount(deviceType); keywordNumber++)
       {
-        var existingKeywordItems =
+        var existingWorkflow =
             workflows.SingleOrDefault(w => w.KeywordNumber == keywordNumber);
 
-        if (existingKeywordItems == null)
+        if (existingWorkflow == null)
         {
           // The keyword number is cast straight to KeywordType, so the enum values must match the
           // numbering.
-          newWorkflows.Add(GetEmptyWorkflowItem((KeywordType)keywordNumber));
+          newWorkflows.Add(GetEmptyWorkflow((KeywordType)keywordNumber));
         }
         else
         {
-          newWorkflows.Add(existingKeywordItems);
+          newWorkflows.Add(existingWorkflow);
         }
       }
 

@@ -137,7 +137,7 @@ namespace Selravik.Neon.DeviceConfiguration.Shared.Services
         /// </summary>
         public bool GetIsKeywordUppercaseOnDevice(DeviceTypeEnum deviceType, KeywordType keywordType)
         {
-            var defaultValue = false;
+            var isAuthorUppercase = false;
             switch (deviceType)
             {
                 case DeviceTypeEnum.PhilipsDpm8000:
@@ -148,7 +148,7 @@ namespace Selravik.Neon.DeviceConfiguration.Shared.Services
                 case DeviceTypeEnum.OlympusDs9000:
                 case DeviceTypeEnum.OlympusDs9500:
                 case DeviceTypeEnum.OMSystemDs9100:
-                    defaultValue = true;
+                    isAuthorUppercase = true;
                     break;
 
                 default:
@@ -158,7 +158,7 @@ namespace Selravik.Neon.DeviceConfiguration.Shared.Services
             switch (keywordType)
             {
                 case KeywordType.Author:
-                    return defaultValue;
+                    return isAuthorUppercase;
 
                 default:
                     return false;

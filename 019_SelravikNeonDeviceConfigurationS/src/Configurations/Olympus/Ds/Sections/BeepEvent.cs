@@ -27,16 +27,15 @@ namespace Selravik.Neon.DeviceConfiguration.Shared.Configurations.Olympus.Ds.Sec
             }
             else
             {
-                var dvr = deviceSettings.OADvrSettings;
-                dvr.Advanced_General_BeepEventType &= ~_enumFlag;
+                deviceSettings.OADvrSettings.Advanced_General_BeepEventType &= ~_enumFlag;
             }
         }
 
         protected override bool ReadFromDevice(OlympusDsDeviceSettings deviceSettings)
         {
-            var dvr = deviceSettings.OADvrSettings.Advanced_General_BeepEventType;
+            var beepEvents = deviceSettings.OADvrSettings.Advanced_General_BeepEventType;
             // True only when every bit of the flag is set on the recorder.
-            return (_enumFlag & dvr) == _enumFlag;
+            return (_enumFlag & beepEvents) == _enumFlag;
         }
     }
 }

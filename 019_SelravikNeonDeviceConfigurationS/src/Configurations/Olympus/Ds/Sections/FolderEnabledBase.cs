@@ -18,7 +18,7 @@ namespace Selravik.Neon.DeviceConfiguration.Shared.Configurations.Olympus.Ds.Sec
             SetFolderProperty(deviceSettings, x =>
             {
                 // The device stores true as -1 and false as 0, in the manner of a COM boolean.
-                x.enable = (short)(value ? -1 : 0);
+                x.enable = value ? VariantBool.True : VariantBool.False;
                 return x;
             });
         }
@@ -26,7 +26,7 @@ namespace Selravik.Neon.DeviceConfiguration.Shared.Configurations.Olympus.Ds.Sec
         protected override bool ReadFromDevice(OlympusDsDeviceSettings deviceSettings)
         {
             // Only -1 counts as enabled; any other nonzero value reads as false.
-            return GetFolderProperties(deviceSettings).enable == -1;
+            return GetFolderProperties(deviceSettings).enable == VariantBool.True;
         }
     }
 }
