@@ -28,7 +28,7 @@ namespace Selravik.Core.Helpers
             // are not truncated.
             if (t == null) return t;
             
-            var properties = GetStringPropertiesWithMaxLengthAttributste<T>();
+            var properties = GetStringPropertiesWithMaxLengthAttributes<T>();
 
             foreach (var (Property, MaxLength) in properties)
             {
@@ -41,7 +41,7 @@ namespace Selravik.Core.Helpers
             return t;
         }
 
-        internal static List<(PropertyInfo Property, int MaxLength)> GetStringPropertiesWithMaxLengthAttributste<T>()
+        internal static List<(PropertyInfo Property, int MaxLength)> GetStringPropertiesWithMaxLengthAttributes<T>()
         {
             return _cache.GetOrAdd(typeof(T),
                 _ => GetStringProperties<T>());
