@@ -32,7 +32,6 @@ namespace Selravik.Neon.Client.Core.Contracts
         public override int GetHashCode()
         {
             var hashCode = -1200399147;
-            hashCode = hashCode * -1521134295 + _version.ToString().GetHashCode();
             hashCode = hashCode * -1521134295 + _version.GetHashCode();
             return hashCode;
         }
