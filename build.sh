@@ -13,6 +13,8 @@ runner=$(ls "${NUGET_PACKAGES:-$HOME/.nuget/packages}"/xunit.runner.console/2.9.
 display=(); [ -z "${DISPLAY:-}" ] && display=(xvfb-run -a)
 MONO_IOMAP=all "${display[@]}" mono "$runner" tests/Selravik.Neon.Client.Tests/bin/Release/net48/Selravik.Neon.Client.Tests.dll \
   | tee -a "$log" || status=1
+# a test server stand-in left behind by a test that failed before its clean-up would keep the run from ending
+pkill -f "NeonServer.dll .*--NeonServer:ApiKey=test-api-key" || true
 # one closing line over all runners: N passed, N failed
 awk '/Passed!|Failed!/ { for (i = 1; i <= NF; i++) { if ($i == "Passed:") p += $(i+1); if ($i == "Failed:") f += $(i+1) } }
      /Total: .*Errors: .*Failed:/ { gsub(",", ""); for (i = 1; i <= NF; i++) { if ($i == "Total:") t = $(i+1); if ($i == "Errors:") e = $(i+1); if ($i == "Failed:") x = $(i+1); if ($i == "Skipped:") s = $(i+1) }

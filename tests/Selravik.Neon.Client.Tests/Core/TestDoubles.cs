@@ -70,33 +70,41 @@ namespace Selravik.Neon.Client.Tests.Core
                 .Select(c => Path.Combine(TestPaths.RepositoryRoot, "stubs", "NeonServer", "bin", c, "net10.0", "NeonServer.dll"))
                 .Where(File.Exists).OrderByDescending(File.GetLastWriteTimeUtc).FirstOrDefault()
                 ?? throw new InvalidOperationException("build stubs/NeonServer first");
-            var listener = new TcpListener(System.Net.IPAddress.Loopback, 0);
-            listener.Start();
-            Port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            Url = $"http://127.0.0.1:{Port}";
-            var arguments = $"\"{dll}\" --urls {Url} --NeonServer:ApiKey={ApiKey} " + string.Join(" ", settings.Select(s => "\"--NeonServer:" + s + "\""));
-            _process = Process.Start(new ProcessStartInfo("dotnet", arguments)
+            // a server that exits before it listens (its port taken meanwhile) is started again on another port;
+            // one that does not listen in time is killed, so no server outlives a failed test
+            for (var attempt = 1; ; attempt++)
             {
-                WorkingDirectory = Path.GetDirectoryName(dll),
-                UseShellExecute = false,
-                RedirectStandardOutput = true,
-                RedirectStandardError = true,
-            });
-            _process.OutputDataReceived += (_, _) => { };
-            _process.ErrorDataReceived += (_, _) => { };
-            _process.BeginOutputReadLine();
-            _process.BeginErrorReadLine();
-            for (var i = 0; ; i++)
-            {
-                try
+                var listener = new TcpListener(System.Net.IPAddress.Loopback, 0);
+                listener.Start();
+                Port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+                listener.Stop();
+                Url = $"http://127.0.0.1:{Port}";
+                var arguments = $"\"{dll}\" --urls {Url} --NeonServer:ApiKey={ApiKey} " + string.Join(" ", settings.Select(s => "\"--NeonServer:" + s + "\""));
+                _process = Process.Start(new ProcessStartInfo("dotnet", arguments)
                 {
-                    using (var client = new TcpClient("127.0.0.1", Port)) break;
-                }
-                catch (SocketException) when (i < 300 && !_process.HasExited)
+                    WorkingDirectory = Path.GetDirectoryName(dll),
+                    UseShellExecute = false,
+                    RedirectStandardOutput = true,
+                    RedirectStandardError = true,
+                });
+                _process.OutputDataReceived += (_, _) => { };
+                _process.ErrorDataReceived += (_, _) => { };
+                _process.BeginOutputReadLine();
+                _process.BeginErrorReadLine();
+                var started = Stopwatch.StartNew();
+                while (!_process.HasExited && started.Elapsed < TimeSpan.FromMinutes(2))
                 {
-                    Thread.Sleep(100);
+                    try
+                    {
+                        using (var client = new TcpClient("127.0.0.1", Port)) return;
+                    }
+                    catch (SocketException)
+                    {
+                        Thread.Sleep(100);
+                    }
                 }
+                Dispose();
+                if (attempt == 3) throw new InvalidOperationException($"the Neon server stand-in did not listen on {Url}");
             }
         }
 
