@@ -70,8 +70,8 @@ namespace Selravik.Neon.Client.Tests.Core
                 .Select(c => Path.Combine(TestPaths.RepositoryRoot, "stubs", "NeonServer", "bin", c, "net10.0", "NeonServer.dll"))
                 .Where(File.Exists).OrderByDescending(File.GetLastWriteTimeUtc).FirstOrDefault()
                 ?? throw new InvalidOperationException("build stubs/NeonServer first");
-            // a server that exits before it listens (its port taken meanwhile) is started again on another port;
-            // one that does not listen in time is killed, so no server outlives a failed test
+            // a server that does not listen in time or exits first (its port taken meanwhile) is killed and started
+            // again on another port, three times at most, so no server outlives a failed test
             for (var attempt = 1; ; attempt++)
             {
                 var listener = new TcpListener(System.Net.IPAddress.Loopback, 0);
