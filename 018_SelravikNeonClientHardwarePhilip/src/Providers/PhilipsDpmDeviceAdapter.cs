@@ -184,7 +184,11 @@ namespace Selravik.Neon.Client.Hardware.Philips.Providers
                     OnFirmwareUpdateProgress(firmwareUpdateData.Device, 0, true);
 
                     var errorMessage = "Copy file '" + firmwareUpdateData.FirmwareFilePath + "' to device failed.";
-                    await CopyFileAsync(() => dpmDevice.FileOperation.BeginCopyFileToDevice(firmwareUpdateData.FirmwareFilePath, targetFileName), errorMessage);
+                    var copyResult = await CopyFileAsync(() => dpmDevice.FileOperation.BeginCopyFileToDevice(firmwareUpdateData.FirmwareFilePath, targetFileName), errorMessage);
+                    if (!copyResult.IsSuccessful)
+                    {
+                        throw new InvalidOperationException(copyResult.ErrorText);
+                    }
 
                     OnFirmwareUpdateProgress(firmwareUpdateData.Device, 100, true);
                 }
@@ -404,9 +408,9 @@ namespace Selravik.Neon.Client.Hardware.Philips.Providers
                 if (!fileHash.SequenceEqual(deviceHash) && !File.Exists(targetFilePath))
                 {
                     var errorMessage = "Copy file '" + welcomeImageFilePath + "' to device failed.";
-                    await CopyFileAsync(() => dpmDevice.FileOperation.BeginCopyFileToDevice(welcomeImageFilePath, targetFileName), errorMessage);
+                    var copyResult = await CopyFileAsync(() => dpmDevice.FileOperation.BeginCopyFileToDevice(welcomeImageFilePath, targetFileName), errorMessage);
 
-                    return true;
+                    return copyResult.IsSuccessful;
                 }
             }
             catch (Exception ex)

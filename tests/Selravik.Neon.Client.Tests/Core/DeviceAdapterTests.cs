@@ -121,6 +121,16 @@ namespace Selravik.Neon.Client.Tests.Core
             adapter.FinishUpdateDeviceConfiguration(device, true);
             Assert.Equal(new[] { "ANNA", "BEN" }, results.Where(r => !string.IsNullOrEmpty(r.NewValue)).Select(r => r.NewValue));
             Assert.Equal(new[] { "ANNA", "BEN" }, adapter.ReadWorkflows(device).Single(w => w.KeywordType == KeywordType.Author).Items.Select(i => i.Keyword));
+
+            // a firmware file that cannot be copied to the device is a failed update, not a completed one
+            var (failed, completed) = (new List<DeviceErrorEventArgs>(), 0);
+            adapter.FirmwareUpdateFailed += (_, e) => failed.Add(e);
+            adapter.FirmwareUpdateCompleted += (_, _) => completed++;
+            var firmwareFile = Path.Combine(_temp, "firmware.bin");
+            File.WriteAllText(firmwareFile, "firmware");
+            Directory.Delete(present.DriveLetter, true);
+            await adapter.UpdateFirmwareAsync(new FirmwareUpdateData { Device = device, FirmwareFilePath = firmwareFile });
+            Assert.Equal((1, 0), (failed.Count, completed));
         }
 
         [Fact]
