@@ -10,11 +10,13 @@ using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Logging.Abstractions;
 using Microsoft.Extensions.Options;
 using Selravik.Core.Contracts.Authorization;
+using Selravik.Core.Contracts.Models.Organization;
 using Selravik.Core.EntityFrameworkCore;
 using Selravik.Core.Services;
 using Selravik.Core.Web.Extensions;
 using Selravik.Core.Web.Services;
 using Selravik.Core.Web.Services.Authentication;
+using Selravik.Core.Web.Services.Organization;
 using Selravik.Core.Web.Startup;
 using Xunit;
 
@@ -51,11 +53,26 @@ public class AuthorizationTests
         var user = new ClaimsPrincipal(new ClaimsIdentity([new Claim("is_partner_admin", "true"), new Claim("partner_organization_ids", "[5]"),
             new Claim("is_org_admin", "true"), new Claim("organization_ids", "[9]")], "Test"));
         var accessor = new HttpContextAccessor { HttpContext = new DefaultHttpContext { User = user } };
-        var service = new CurrentUserService(accessor, new Selravik.Core.Web.Services.Organization.CurrentOrganizationId(accessor));
+        var service = new CurrentUserService(accessor, new CurrentOrganizationId(accessor));
 
         Assert.True(service.CanCurrentUserAdministerOrganizationWithId(5));
         Assert.True(service.CanCurrentUserAdministerOrganizationWithId(9));
         Assert.False(service.CanCurrentUserAdministerOrganizationWithId(7));
+    }
+
+    [Fact]
+    public async Task OrganizationScope_RestoresCallerWhenAServiceCannotBeResolved()
+    {
+        var user = new ClaimsPrincipal(new ClaimsIdentity([new Claim("sub", "u1")], "Test"));
+        var accessor = new HttpContextAccessor { HttpContext = new DefaultHttpContext { User = user } };
+        var currentOrganization = new CurrentOrganizationId(accessor);
+        currentOrganization.SetOrganizationIdInCurrentContext(new OrganizationId(9));
+        var scope = new OrganizationScope(new ServiceCollection().BuildServiceProvider(), new OrganizationPermissionService(accessor, currentOrganization), currentOrganization);
+
+        await Assert.ThrowsAsync<InvalidOperationException>(() => scope.DangerouslyProcessInOrganizationScopeAsync<IOrganizationScope>(new OrganizationId(5), _ => Task.CompletedTask));
+
+        Assert.Equal(new OrganizationId(9), currentOrganization.GetOrganizationIdFromCurrentContext());
+        Assert.Equal(["sub"], user.Claims.Select(c => c.Type));
     }
 
     [Theory]
