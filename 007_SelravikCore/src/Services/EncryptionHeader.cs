@@ -51,9 +51,25 @@ public class EncryptionHeader
     public static EncryptionHeader Parse(Stream cipherStream, EncryptionHeader defaultHeader)
     {
         byte[] buffer = new byte[MaxHeaderSize];
-        int bytesRead = cipherStream.Read(buffer, 0, MaxHeaderSize);
+        int bytesRead = 0;
+        if (cipherStream.CanSeek)
+        {
+            bytesRead = cipherStream.Read(buffer, 0, MaxHeaderSize);
+            cipherStream.Position = 0;
+        }
+        else
+        {
+            // A stream that cannot go back is read only up to the header's second '_', its end,
+            // so the cipher text after it stays in the stream.
+            int underscores = 0;
+            int next;
+            while (underscores < 2 && bytesRead < MaxHeaderSize && (next = cipherStream.ReadByte()) != -1)
+            {
+                buffer[bytesRead++] = (byte)next;
+                if (next == '_') underscores++;
+            }
+        }
         buffer = buffer.Take(bytesRead).ToArray();
-        cipherStream.Position = 0;
         string partialString = Encoding.UTF8.GetString(buffer);
 
         return Parse(partialString, defaultHeader);

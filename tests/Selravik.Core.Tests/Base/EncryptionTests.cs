@@ -1,3 +1,4 @@
+using System.IO.Compression;
 using System.Security.Cryptography;
 using System.Text;
 using Microsoft.Extensions.Logging;
@@ -68,6 +69,17 @@ public class EncryptionTests
         Assert.StartsWith("VERSION=2_IV=", Encoding.UTF8.GetString(cipher, 0, 20));
         Assert.Equal(data, await service.DecryptToByteArrayAsync(cipher));
         Assert.Equal(data, await service.DecryptToByteArrayAsync(await service.EncryptToStringAsync(data)));
+
+        // a stream that cannot seek, read as it arrives
+        var compressed = new MemoryStream();
+        using (var gzip = new GZipStream(compressed, CompressionLevel.Fastest, leaveOpen: true))
+        {
+            gzip.Write(cipher);
+        }
+        compressed.Position = 0;
+        var decrypted = new MemoryStream();
+        await service.DecryptToStreamAsync(new GZipStream(compressed, CompressionMode.Decompress), decrypted);
+        Assert.Equal(data, decrypted.ToArray());
     }
 
     [Fact]
