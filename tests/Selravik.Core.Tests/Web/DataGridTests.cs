@@ -121,5 +121,8 @@ public sealed class DataGridTests : IDisposable
         var timeOptions = new DataSourceLoadOptions { Filter = L("Start", ">=", "11:54:56") };
         await patcher.PatchQueryParameterAsync(timeOptions, "Start", DxDataGridQueryParameterType.TimeSpan);
         Assert.Equal("11:54:55.5000000", timeOptions.Filter![2]);
+        var greaterOptions = new DataSourceLoadOptions { Filter = L("Start", ">", "11:54:56") };
+        await patcher.PatchQueryParameterAsync(greaterOptions, "Start", DxDataGridQueryParameterType.TimeSpan);
+        Assert.Equal("11:54:56", greaterOptions.Filter![2]);
     }
 }

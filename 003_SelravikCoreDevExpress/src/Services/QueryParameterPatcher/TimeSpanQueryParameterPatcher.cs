@@ -11,8 +11,8 @@ internal class TimeSpanQueryParameterPatcher : IQueryParameterPatcher<TimeSpan>
         m_logger = logger;
     }
     /// <summary>
-    /// Widens a time-of-day bound so rows whose seconds round to the displayed value still match;
-    /// anything unparsable becomes zero.
+    /// Widens a >= or <= time-of-day bound so rows whose seconds round to the displayed value still
+    /// match; anything unparsable becomes zero.
     /// </summary>
     public ValueBuilderParameter PatchQueryParameter(ValueBuilderParameter parameter)
     {
@@ -35,9 +35,8 @@ internal class TimeSpanQueryParameterPatcher : IQueryParameterPatcher<TimeSpan>
                 value = value.Add(TimeSpan.FromMilliseconds(499));
                 break;
             default:
-                // This is caught below, so any operator other than >= or <= yields a zero value as
-                // well.
-                throw new Exception("unexpected operation: " + parameter.Operation);
+                // Any other operator keeps its value as it came.
+                return parameter;
         }
         return parameter with { Value = value.ToString() };
         }
