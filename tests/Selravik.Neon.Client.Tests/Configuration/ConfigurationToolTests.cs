@@ -102,6 +102,8 @@ namespace Selravik.Neon.Client.Tests.Configuration
 
             Assert.Equal("fromBackup", service.ReadConfigurationFile().ApiKey);
             Assert.False(File.Exists(backup));
+            service.WriteToFile(new ConfigurationModel { ApiKey = "saved" });
+            Assert.Equal("saved", service.ReadConfigurationFile().ApiKey);
         }
 
         [Fact]
