@@ -74,6 +74,7 @@ public class LoggingTests : IDisposable
         Assert.True(create > 0);
         Assert.True(create < script.IndexOf("DROP INDEX [IX_Unique_Api_Path_Date]", StringComparison.Ordinal));
         Assert.Contains("DROP COLUMN [Application]", script);
+        Assert.Contains("ALTER COLUMN [UserId] varchar(450) NULL", script);
     }
 
     [Fact]
