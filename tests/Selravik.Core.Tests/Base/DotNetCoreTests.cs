@@ -28,6 +28,7 @@ public class DotNetCoreTests
         Assert.Equal((1L << Environment.ProcessorCount) - 1, (long)new ProcessorAffinityService().CalculateProcessorAffinity(1.0m));
         Assert.Equal((1L << 40) - 1, (long)new ProcessorAffinityService { TotalProcessors = 40 }.CalculateProcessorAffinity(1.0m));
         Assert.Equal(-1L, (long)new ProcessorAffinityService { TotalProcessors = 128 }.CalculateProcessorAffinity(0.5m));
+        Assert.Equal(1L, (long)new ProcessorAffinityService { TotalProcessors = 6 }.CalculateProcessorAffinity(0.1m));
         Assert.Throws<ArgumentOutOfRangeException>(() => new ProcessorAffinityService().CalculateProcessorAffinity(1.5m));
     }
 
