@@ -25,7 +25,7 @@ public class DotNetCoreTests
         Assert.False(result.Success);
         Assert.Equal(3, result.ExitCode);
         Assert.Equal("broken", result.StandardError.Trim());
-        Assert.Equal((1L << Environment.ProcessorCount) - 1, (long)new ProcessorAffinityService().CalculateProcessorAffinity(1.0m));
+        Assert.Equal(Environment.ProcessorCount >= 64 ? -1L : (1L << Environment.ProcessorCount) - 1, (long)new ProcessorAffinityService().CalculateProcessorAffinity(1.0m));
         Assert.Equal((1L << 40) - 1, (long)new ProcessorAffinityService { TotalProcessors = 40 }.CalculateProcessorAffinity(1.0m));
         Assert.Equal(-1L, (long)new ProcessorAffinityService { TotalProcessors = 128 }.CalculateProcessorAffinity(0.5m));
         Assert.Equal(1L, (long)new ProcessorAffinityService { TotalProcessors = 6 }.CalculateProcessorAffinity(0.1m));
